@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Text.RegularExpressions;
@@ -1008,7 +1007,7 @@ namespace ABakingSuccess
         {
             if (gpu != null)
             {
-                Texture2D rectangleTexture = new Texture2D(GPU, width, height, 1, TextureUsage.AutoGenerateMipMap, SurfaceFormat.Color);
+                Texture2D rectangleTexture = new Texture2D(GPU, width, height);
                 // make rectangle (or square) drawable
 
                 Color[] colorData = new Color[width * height];
@@ -3081,14 +3080,14 @@ namespace ABakingSuccess
                         if (Hovering && HoverImage != null && alpha == 255) //only show hover image if we are also fully opaque
                         {
                             Vector2 newOffset = _rotatePoint(HoverImageOffset, Vector2.Zero, rotationAngle);
-                            spriteBatch.Draw(HoverImage, position + centerPoint * Scale + newOffset * Scale, null, new Color(255, 255, 255, alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
+                            spriteBatch.Draw(HoverImage, position + centerPoint * Scale + newOffset * Scale, null, new Color(255, 255, 255, (int)alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
                         }
 
                         spriteBatch.Draw(
                             image,
                             position + centerPoint * Scale,
                             null,
-                            new Color(255, 255, 255, alpha),
+                            new Color(255, 255, 255, (int)alpha),
                             rotationAngle,
                             centerPoint,
                             Scale,
@@ -3131,11 +3130,11 @@ namespace ABakingSuccess
                         if (CrossFadeAnimationFrames)
                         {
                             spriteBatch.Draw(animationFrames[currentFrame], position + centerPoint * Scale, null,
-                                new Color(255, 255, 255, alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z);
+                                new Color(255, 255, 255, (int)alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z);
 
                             if (nextFrame != null)
                                 spriteBatch.Draw(nextFrame, position + centerPoint * Scale, null,
-                                    new Color(255, 255, 255, nextFrameAlpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
+                                    new Color(255, 255, 255, (int)nextFrameAlpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
 
                         }
                         else
@@ -3143,10 +3142,10 @@ namespace ABakingSuccess
                             if (Hovering && HoverImage != null && alpha == 255) //only show hover image if we are also fully opaque
                             {
                                 Vector2 newOffset = _rotatePoint(HoverImageOffset, Vector2.Zero, rotationAngle);
-                                spriteBatch.Draw(HoverImage, position + centerPoint * Scale + newOffset * Scale, null, new Color(255, 255, 255, alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
+                                spriteBatch.Draw(HoverImage, position + centerPoint * Scale + newOffset * Scale, null, new Color(255, 255, 255, (int)alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z - 0.0001f);
                             }
                             spriteBatch.Draw(animationFrames[currentFrame], position + centerPoint * Scale, null,
-                                new Color(255, 255, 255, alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z);
+                                new Color(255, 255, 255, (int)alpha), rotationAngle, centerPoint, Scale, SpriteEffects.None, Z);
                         }
                     }
 
@@ -3162,7 +3161,7 @@ namespace ABakingSuccess
             {
                 if (Hovering && HoverImage != null)
                 {
-                    spriteBatch.Draw(HoverImage, position + HoverImageOffset, null, new Color(255, 255, 255, alpha), 0, Vector2.Zero, Scale, SpriteEffects.None, Z - 0.02f);
+                    spriteBatch.Draw(HoverImage, position + HoverImageOffset, null, new Color(255, 255, 255, (int)alpha), 0, Vector2.Zero, Scale, SpriteEffects.None, Z - 0.02f);
                 }
 
                 if (Mode == SpriteMode.TextBox && Visible)

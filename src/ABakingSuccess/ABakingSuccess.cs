@@ -29,7 +29,7 @@ namespace ABakingSuccess {
         //===========================================================================
         public TextElement(Microsoft.Xna.Framework.Graphics.SpriteFont font) {
             this.font = font;
-            this.TextColor = Microsoft.Xna.Framework.Graphics.Color.Black;
+            this.TextColor = Microsoft.Xna.Framework.Color.Black;
             this.Z = 0.1f;
             this.Alpha = 0xff;
             this.Visible = true;
@@ -79,14 +79,14 @@ namespace ABakingSuccess {
 
         public bool Visible;
 
-        public Microsoft.Xna.Framework.Graphics.Color TextColor;
+        public Microsoft.Xna.Framework.Color TextColor;
 
         public void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch) {
             if (this.Visible) {
                 spriteBatch.DrawString(this.font,
                     this.Text, 
                     this.Position, 
-                    new Microsoft.Xna.Framework.Graphics.Color(
+                    new Microsoft.Xna.Framework.Color(
                         this.TextColor.R, 
                         this.TextColor.G, 
                         this.TextColor.B, 

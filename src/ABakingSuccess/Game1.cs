@@ -214,7 +214,6 @@ namespace ABakingSuccess
         {
             // Create a new SpriteBatch, which can be used to draw textures.
             spriteBatch = new SpriteBatch(GraphicsDevice);
-            VPlayer = new VideoPlayer();
 
 
             TextureLibrary tLib = new TextureLibrary();
@@ -538,7 +537,7 @@ namespace ABakingSuccess
                             checkLauncherInterval -= gameTime.ElapsedGameTime;
                             if (checkLauncherInterval <= TimeSpan.Zero )
                             {
-                                if (!isLauncherRunning()  && SceneMan.State == Scene.SceneStates.Init)
+                                if (!isLauncherRunning()  && SceneMan.State == SceneManager.ManagerState.Ready)
                                 {
                                     Exit();
                                 }
@@ -577,7 +576,7 @@ namespace ABakingSuccess
         private void dumpExceptionToLog(Exception e)
         {
                 string fname = "BS_CrashLog.txt";
-                string fpath = System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop)+"\\" + fname;
+                string fpath = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop), fname);
                 StreamWriter you;
                 if (!File.Exists(fpath))
                 {
@@ -605,7 +604,7 @@ namespace ABakingSuccess
         {
             GraphicsDevice.Clear(Color.Black);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             switch (currentGameState)
             {
@@ -624,7 +623,7 @@ namespace ABakingSuccess
 
             frameCount++;
 
-            if( SceneMan.State == Scene.SceneStates.Init )
+            if( SceneMan.State == SceneManager.ManagerState.Ready )
             {
                 mouseCursor.Draw(spriteBatch);
             }
@@ -754,7 +753,7 @@ namespace ABakingSuccess
             1.0f, SpriteEffects.None, .2f);
         }
 
-        protected override void OnExiting(Object sender, EventArgs args)
+        protected override void OnExiting(object sender, ExitingEventArgs args)
         {
             base.OnExiting(sender, args);
 

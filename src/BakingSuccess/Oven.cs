@@ -200,7 +200,7 @@ namespace ABakingSuccess
                         if (item.Name == "breadDough" || item.Name == "bunDough" || item.Name == "cakeDough" || item.Name == "cookieDough")
                         {
                             // swap the currently held dough with the one in the oven
-                            globalVariables.Swap<Item>(ref globalVariables.mouseCursor.HeldItem, ref cookItem);
+                            globalVariables.Swap(ref globalVariables.mouseCursor.HeldItem, ref cookItem);
                             updateCookingImage();
                             ovenAnim.Animating = true;
                             State = OvenState.Cooking;

@@ -292,12 +292,12 @@ namespace ABakingSuccess
                         else if (IsHolding("cookieDough") || IsHolding("cakeDough") || IsHolding("bunDough") || IsHolding("breadDough"))
                         {
                             Vector2 position = globalVariables.mouseCursor.Position - new Vector2(globalVariables.mouseCursor.HeldItem.Image.Width / 2, globalVariables.mouseCursor.HeldItem.Image.Height / 2);
-                            if (oven1.State == Ovens.OvenState.Idle && oven1.cookItem == null)
+                            if (oven1.IsEmpty)
                             {
                                 oven1.FlyCook(globalVariables.mouseCursor.HeldItem, position);
                                 ClearHand();
                             }
-                            else if (CurrentLevel.oven2 && oven2.State == Ovens.OvenState.Idle && oven2.cookItem == null)
+                            else if (CurrentLevel.oven2 && oven2.IsEmpty)
                             {
                                 oven2.FlyCook(globalVariables.mouseCursor.HeldItem, position);
                                 ClearHand();

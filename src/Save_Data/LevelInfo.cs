@@ -10,6 +10,8 @@ namespace ABakingSuccess {
             Passed
         }
         public LevelState State;
+        public enum LevelGrades { Open = 0, Ok = 1, Expert = 2 }
+        public enum Lands { Forest = 1, Lake = 2, Desert = 3, Tundra = 4, Mountains = 5 }
 
         public LevelInfo() {
             State = LevelState.Locked;

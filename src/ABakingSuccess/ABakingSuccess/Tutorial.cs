@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using ABakingSuccess;
-using ABakingSuccess.Recipes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 

@@ -142,7 +142,7 @@ namespace ABakingSuccess
         {
             if (GPU != null)
             {
-                Texture2D rect = new Texture2D(GPU, width, height, 1, TextureUsage.AutoGenerateMipMap, SurfaceFormat.Color);
+                Texture2D rect = new Texture2D(GPU, width, height);
                 Color[] data = new Color[width * height];
 
                 for (int pixel = 0; pixel < data.Length; pixel++)

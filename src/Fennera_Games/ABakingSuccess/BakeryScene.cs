@@ -4,43 +4,12 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using System.Windows.Forms;
 
 namespace ABakingSuccess
 {
     public partial class BakeryScene : Scene
     {
         #region Fields
-        enum SceneState
-        {
-            Init, AdvanceOrderPhase, PrepPhase, AdvancePhase,
-            LeaveOrderPhase, PickupPhase, OrderUp, EndTurn,
-            GameOver, Layout
-        }
-
-         enum UIState
-        {
-            Hidden,Lowered,Raised,Moving
-        }
-
-        enum ShopState
-        {
-            Disabled,AdTutorial,Enabled,Selecting
-        }
-
-        enum BoostState
-        {
-            Hidden,Active,Inactive,NotEnough
-        }
-
-        enum HurryState
-        {
-            Hidden,Active,Over
-        }
-        enum BannerState
-        {
-            Hidden,Shown_Passed,Shown_Expert
-        }
 #endregion
 
         #region CacheAnimations

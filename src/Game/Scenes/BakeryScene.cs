@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -318,9 +317,7 @@ namespace ABakingSuccess
 
         private bool timeBoost = false;
         private TimeSpan remainingBoostTime;
-        private enum BoostState { Hidden, Rolling, Visible }
         private BoostState boostState;
-        private enum HurryState { Hidden, Rolling, Visible }
         private HurryState hurryState;
         private TimeSpan levelTime;
         private TimeSpan remainingLevelTime;
@@ -362,11 +359,9 @@ namespace ABakingSuccess
         #region StateEngines
 
         #region UI;
-        private enum UIState { Start, Visible, Pre_Game, Game, Helping, End, Background }
         #endregion
 
         #region Shop
-        private enum ShopState { Enabled, Disabled, Occurring }
         private enum ShopMenuState { Hidden, Opening, Opened, Closing }
         private enum ShopItemState { Hidden, Bought, Active, Selected }
         private ShopState shopState;
@@ -381,11 +376,9 @@ namespace ABakingSuccess
         #endregion
 
         #region Blinking
-        private enum BlinkState { Blinking, Cooldown }
         #endregion
 
         #region Banner
-        private enum BannerState { Hidden, Rolling, Visible }
         #endregion
         #endregion
 

@@ -1183,7 +1183,7 @@ namespace ABakingSuccess
                     break;
                 case SceneState.Tutorial:
                     tutorial.Update(gameTime);
-                    if (tutorial.State == Tutorial.TutorialState.Hidden)
+                    if (tutorial.State == Tutorial.TutorialState.Disabled)
                     {
                         State = SceneState.Scene;
                     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Microsoft.Xna.Framework.Storage;
 
 namespace ABakingSuccess
 {

@@ -4,22 +4,9 @@ using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using lannetix.gameplus;
-using lannetix.gameplus.containers;
-using lannetix.gameplus.graphics;
-using lannetix.gameplus.io;
-using lannetix.gameplus.ui;
-using lannetix.gameplus.util;
-using lannetix.gameplus.other;
-using ABakingSuccess.containers;
-using ABakingSuccess.containers.map;
-using ABakingSuccess.graphics;
-using ABakingSuccess.util;
-using ABakingSuccess.sprites;
 
 namespace ABakingSuccess
 {

@@ -677,7 +677,7 @@ namespace ABakingSuccess
                     break;
                 case SceneState.Intro:
                     introductor.Update(gameTime);
-                    if (introductor.State == Introductor.IntroductorState.Hidden) {
+                    if (introductor.State == Introductor.IntroductorState.Disabled) {
                         if (tutorial != null) {
                             tutorial.Start();
                             State = SceneState.Tutorial;
@@ -693,7 +693,7 @@ namespace ABakingSuccess
                 case SceneState.Tutorial:
                     updateHovers();
                     tutorial.Update(gameTime);
-                    if (tutorial.State == Tutorial.TutorialState.Hidden) {
+                    if (tutorial.State == Tutorial.TutorialState.Disabled) {
                         if (CurrentLevel != null && CurrentLevel.HasShop && !CurrentLevelInfo.shopVisited) {
                             shopState = ShopState.Init;
                             State = SceneState.Shop;

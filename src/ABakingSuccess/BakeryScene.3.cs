@@ -1,0 +1,21 @@
+using System;
+using Microsoft.Xna.Framework;
+
+namespace ABakingSuccess
+{
+    public partial class BakeryScene : Scene
+    {
+        private void updateUIPlatform(GameTime gameTime) { }
+        private void updateLevelClock(GameTime gameTime) { }
+        private void updateBoost(GameTime gameTime) { }
+        private void updateBlink(GameTime gameTime) { }
+        private void updateShop(GameTime gameTime) { }
+        private void updateScore() { }
+        private void updateCookiePlate() { }
+        private void updateHovers() { }
+        private string getShopUtensilsText() { return ""; }
+        private string getShopSignText() { return ""; }
+        private string getShopOvenMittText() { return ""; }
+        private string getShopCurtainsText() { return ""; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ABakingSuccess
+{
+    public class MechanicScene : Scene
+    {
+        public MechanicScene(Global globalVariables)
+            : base(globalVariables, "MechanicScene")
+        {
+        }
+    }
+}
