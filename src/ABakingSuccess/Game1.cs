@@ -148,7 +148,7 @@ namespace ABakingSuccess
             XmlDocument profileDoc = new XmlDocument();
             //gets path of current user (replacement for Environment.GetFolderPath(SpecialFolder.MyDocuments) within XNA...)
             string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            path = Path.Combine(path, "Baking Success\\");
+            path = Path.Combine(path, "Baking Success");
             DirectoryInfo di = new DirectoryInfo(path);
             if (di.Exists)
             {

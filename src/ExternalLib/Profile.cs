@@ -92,7 +92,7 @@ namespace ABakingSuccess
 			this.profileXml.XmlResolver = null;
 
 			string roamingPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-			string commonPath = Path.Combine(roamingPath, "Baking Success\\");
+			string commonPath = Path.Combine(roamingPath, "Baking Success");
 
 			DirectoryInfo dir = new DirectoryInfo(commonPath);
 			if (dir.Exists)

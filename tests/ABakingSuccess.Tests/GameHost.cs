@@ -77,7 +77,7 @@ namespace ABakingSuccess.Tests
     /// in a sandbox working directory with its own profile and Desktop folders. A script of steps
     /// runs inside the loop, once per frame, as a game component.
     /// </summary>
-    public sealed class GameHost : IDisposable
+    public sealed partial class GameHost : IDisposable
     {
         public readonly string Root, Work, Config, Desktop;
         public Game1 Game;
@@ -147,6 +147,14 @@ namespace ABakingSuccess.Tests
         public Func<bool> SceneIs<T>() where T : Scene
         {
             return () => Scene is T && SceneMan.State == SceneManager.ManagerState.Ready;
+        }
+
+        /// <summary>Leaves the splash screen at once for the main menu (SceneManager.LoadScene).</summary>
+        public IEnumerable<Func<bool>> ToMainMenu()
+        {
+            yield return SceneIs<SplashScreenScene>();
+            SceneMan.LoadScene("MainMenu");
+            yield return SceneIs<MainMenuScene>();
         }
 
         public Func<bool> Frames(int n)
