@@ -8,6 +8,9 @@ using ABakingSuccess;
 using Microsoft.Xna.Framework;
 using Xunit;
 
+// One game window at a time: the scenes only update while their window is the active one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ABakingSuccess.Tests
 {
     /// <summary>
