@@ -22,6 +22,14 @@ namespace ABakingSuccess.Tests
             yield return PantryIn("Pregame");
         }
 
+        /// <summary>ToPantry, then Check pantry: waits for the round to run.</summary>
+        public IEnumerable<Func<bool>> ToPantryRound(int index)
+        {
+            foreach (Func<bool> step in ToPantry(index)) yield return step;
+            Click("uiStartWindowCheckPantryButton");
+            yield return PantryIn("Scene");
+        }
+
         public Func<bool> PantryIn(string state)
         {
             return () => Scene is StorageScene && StateOf(Scene) == state;

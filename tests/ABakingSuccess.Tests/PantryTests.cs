@@ -100,9 +100,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> ClickItems(GameHost h)
         {
-            foreach (Func<bool> step in h.ToPantry(1)) yield return step;
-            h.Click("uiStartWindowCheckPantryButton");
-            yield return h.PantryIn("Scene");
+            foreach (Func<bool> step in h.ToPantryRound(1)) yield return step;
             foreach (StorageLevel level in h.G.StorageLevels)
                 foreach (string listed in level.ItemList)
                     Assert.Single(level.StorageItems, s => Describe(h, s) == listed);
@@ -128,9 +126,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Hurry(GameHost h)
         {
-            foreach (Func<bool> step in h.ToPantry(1)) yield return step;
-            h.Click("uiStartWindowCheckPantryButton");
-            yield return h.PantryIn("Scene");
+            foreach (Func<bool> step in h.ToPantryRound(1)) yield return step;
             Assert.False(h.Sprite("uiTimeHurry").Visible);
             GameHost.Set(h.Scene, "remainingLevelTime", TimeSpan.FromSeconds(5.5));
             yield return () => GameHost.StateOf(h.Scene, "hurryState") == "Pulse";
@@ -215,9 +211,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Level3(GameHost h)
         {
-            foreach (Func<bool> step in h.ToPantry(2)) yield return step;
-            h.Click("uiStartWindowCheckPantryButton");
-            yield return h.PantryIn("Scene");
+            foreach (Func<bool> step in h.ToPantryRound(2)) yield return step;
             GameHost.Set(h.Scene, "remainingLevelTime", TimeSpan.FromMilliseconds(100));
             yield return h.PantryIn("Postgame");
             h.Click("uiEndWindowContinueButton");
@@ -233,9 +227,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Menu(GameHost h)
         {
-            foreach (Func<bool> step in h.ToPantry(1)) yield return step;
-            h.Click("uiStartWindowCheckPantryButton");
-            yield return h.PantryIn("Scene");
+            foreach (Func<bool> step in h.ToPantryRound(1)) yield return step;
             GameMenu menu = GameHost.Get<GameMenu>(h.Scene, "menu");
             Func<string, Sprite> button = name => GameHost.Get<Sprite>(menu, name);
             h.Click("spr_menubutton");
