@@ -752,10 +752,17 @@ namespace ABakingSuccess
             {
                 if (sprite.Visible == false)
                 {
-                    return sprite;
+                    return getLevelIndex(sprite.VariableName) < getLevelCount(sprite.VariableName) ? sprite : null;
                 }
             }
             return null;
+        }
+
+        private int getLevelCount(string buttonName)
+        {
+            if (isStorageLevel(buttonName)) return globalVariables.PlayerProfile.StorageData.Count;
+            if (isMechanicLevel(buttonName)) return globalVariables.PlayerProfile.MechanicData.Count;
+            return globalVariables.PlayerProfile.BakeryData.Count;
         }
 
         private Texture2D getHighlightImage(string textureName)
@@ -1139,6 +1146,7 @@ namespace ABakingSuccess
                                 revealButton.FadeIn();
                                 State = SceneState.RevealLevel;
                             }
+                            else ChangeTo(Game1.GameState.SurveyEnd);
                         }
                         else
                         {
@@ -1204,6 +1212,8 @@ namespace ABakingSuccess
                         ambientSound = null;
                     }
 
+                    if (nextGameState == Game1.GameState.SurveyEnd)
+                        globalVariables.game.SceneMan.LoadCutscene(4, Game1.GameState.SurveyEnd);
                     if (nextGameState == Game1.GameState.MainMenu)
                     {
                         globalVariables.game.SceneMan.LoadScene("MainMenu");
