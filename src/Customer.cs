@@ -1075,7 +1075,7 @@ namespace ABakingSuccess
                 flyInSprite.Position = StartPos;
                 flyInSprite.Z = 0.2f;
                 State = CustomerState.FlyServe;
-                globalVariables.PlaySound("SFX_BS_Woosh_9_Sam_Sample");
+                globalVariables.PlaySound("SFX_BS_Woosh_9_Sam_Rowley");
             }
         }
 

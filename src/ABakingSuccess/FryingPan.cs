@@ -124,7 +124,7 @@ namespace ABakingSuccess
                 flyInSprite.Z = 0.2f;
                 State = PanState.FlyIn;
                 // Play fly in  
-                globalVariables.PlaySound("SFX_BS_Woosh_9_Artist_One");
+                globalVariables.PlaySound("SFX_BS_Woosh_9_Sam_Rowley");
             }
         }
 
@@ -362,7 +362,7 @@ namespace ABakingSuccess
             {
                 globalVariables.mouseCursor.HeldItem = globalVariables.Items[panItem.Name];
                 panItem = null;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Artist_Two");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
         }
 

@@ -610,19 +610,19 @@ namespace ABakingSuccess
                                 return Items["cookieJamCookie"];
                             case "cookiePink":
                                 return Items["cookieJamCookiePink"];
-                            case "cookiePinkRain":
+                            case "cookiePinkRainbow":
                                 return Items["cookieJamCookiePinkRain"];
                             case "cookiePinkChoco":
                                 return Items["cookieJamCookiePinkSchoco"];
                             case "cookieBlue":
                                 return Items["cookieJamCookieBlue"];
-                            case "cookieBlueRain":
+                            case "cookieBlueRainbow":
                                 return Items["cookieJamCookieBlueRain"];
                             case "cookieBlueChoco":
                                 return Items["cookieJamCookieBlueSchoco"];
                             case "cookieCream":
                                 return Items["cookieJamCookieCream"];
-                            case "cookieCreamRain":
+                            case "cookieCreamRainbow":
                                 return Items["cookieJamCookieCreamRain"];
                             case "cookieCreamChoco":
                                 return Items["cookieJamCookieCreamSchoco"];
@@ -1046,7 +1046,7 @@ namespace ABakingSuccess
                             case "strawberry":
                                 return Items["cakeWCreamBerry"];
                             case "cake":
-                                return Items["cakeWCreamCake"];
+                                return Items["cakeWcreamCake"];
                             default:
                                 break;
                         }

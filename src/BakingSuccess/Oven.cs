@@ -109,7 +109,7 @@ namespace ABakingSuccess
             cookItem = null;
             updateCookingImage();
             // play sound: giving out baked item
-            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Holt");
+            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
         }
 
         private void placeCooking()
@@ -166,7 +166,7 @@ namespace ABakingSuccess
                 flyInSprite.Position = StartPos;
                 flyInSprite.Z = 0.2f;
                 State = OvenState.FlyIn;
-                globalVariables.PlaySound("SFX_BS_Woosh_9_Ben_Carver");
+                globalVariables.PlaySound("SFX_BS_Woosh_9_Sam_Rowley");
             }
         }
 

@@ -364,7 +364,7 @@ namespace ABakingSuccess
                         GetItem("treat");
                         globalVariables.PlayerProfile.Cookies--;
                         globalVariables.PlayerProfile.SaveProfile();
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
                     if (uiPlatformMenuButton.Clicked)
                     {
@@ -469,7 +469,7 @@ namespace ABakingSuccess
                         if (IsHolding("blueGlaze") == false)
                         {
                             GetItem("blueGlaze");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -482,7 +482,7 @@ namespace ABakingSuccess
                         if (IsHolding("creamGlaze") == false)
                         {
                             GetItem("creamGlaze");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -495,7 +495,7 @@ namespace ABakingSuccess
                         if (IsHolding("pinkGlaze") == false)
                         {
                             GetItem("pinkGlaze");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -522,7 +522,7 @@ namespace ABakingSuccess
                         if (IsHolding("butter") == false)
                         {
                             GetItem("butter");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -535,7 +535,7 @@ namespace ABakingSuccess
                         if (IsHolding("mapleSyrup") == false)
                         {
                             GetItem("mapleSyrup");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -559,7 +559,7 @@ namespace ABakingSuccess
                         if (IsHolding("chocoSprinkle") == false)
                         {
                             GetItem("chocoSprinkle");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -572,7 +572,7 @@ namespace ABakingSuccess
                         if (IsHolding("rainbowSprinkle") == false)
                         {
                             GetItem("rainbowSprinkle");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -585,7 +585,7 @@ namespace ABakingSuccess
                         if (IsHolding("whippedCream") == false)
                         {
                             GetItem("whippedCream");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -610,7 +610,7 @@ namespace ABakingSuccess
                         if (IsHolding("jam") == false)
                         {
                             GetItem("jam");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -623,7 +623,7 @@ namespace ABakingSuccess
                         if (IsHolding("cinnamon") == false)
                         {
                             GetItem("cinnamon");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -660,7 +660,7 @@ namespace ABakingSuccess
                         if (IsHolding("chocoGanache") == false)
                         {
                             GetItem("chocoGanache");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -685,7 +685,7 @@ namespace ABakingSuccess
                         if (IsHolding("lemonGanache") == false)
                         {
                             GetItem("lemonGanache");
-                            globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                            globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         }
                         else
                         {
@@ -732,7 +732,7 @@ namespace ABakingSuccess
                     if (cuttingKnife.Clicked)
                     {
                         GetItem("knife");
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sam_Example");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
 
                     if (IsHolding("knife"))

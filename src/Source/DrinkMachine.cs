@@ -191,7 +191,7 @@ namespace ABakingSuccess
                     {
                         coffeeAnim.ResetAnimation();
                         GetItem("coffee");
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         coffeeReady = false;
                     }
                 }
@@ -221,7 +221,7 @@ namespace ABakingSuccess
                         cocoaAnim.ResetAnimation();
                         GetItem("cocoa");
                         cocoaReady = false;
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
                 }
                 else if (IsHolding("cocoa"))
@@ -250,7 +250,7 @@ namespace ABakingSuccess
                         teaAnim.ResetAnimation();
                         GetItem("tea");
                         teaReady = false;
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
                 }
                 else if (IsHolding("tea"))

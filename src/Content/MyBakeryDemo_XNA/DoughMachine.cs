@@ -388,35 +388,35 @@ namespace ABakingSuccess
                 dough1.Visible = false;
                 globalVariables.mouseCursor.HeldItem = GetDoughItem(dough1.Image);
                 numDough--;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
             if (dough2.Clicked)
             {
                 dough2.Visible = false;
                 globalVariables.mouseCursor.HeldItem = GetDoughItem(dough2.Image);
                 numDough--;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
             if (dough3.Clicked)
             {
                 dough3.Visible = false;
                 globalVariables.mouseCursor.HeldItem = GetDoughItem(dough3.Image);
                 numDough--;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
             if (dough4.Clicked)
             {
                 dough4.Visible = false;
                 globalVariables.mouseCursor.HeldItem = GetDoughItem(dough4.Image);
                 numDough--;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
             if (dough5.Clicked)
             {
                 dough5.Visible = false;
                 globalVariables.mouseCursor.HeldItem = GetDoughItem(dough5.Image);
                 numDough--;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
         }
 

@@ -88,7 +88,7 @@ namespace ABakingSuccess {
                 flyInSprite.Position = StartPos;
                 flyInSprite.Z = 0.2f;
                 State = FrierState.FlyIn; 
-                globalVariables.PlaySound("SFX_BS_Woosh_9_Sample_Creator");
+                globalVariables.PlaySound("SFX_BS_Woosh_9_Sam_Rowley");
             }
         }
 
@@ -188,7 +188,7 @@ namespace ABakingSuccess {
                         coneFryAnim.Visible = false;
                         donutFryAnim.Visible = false;
                         State = FrierState.Empty;
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
                 }
             }
@@ -268,7 +268,7 @@ namespace ABakingSuccess {
             if (frierItem != null) {
                 globalVariables.mouseCursor.HeldItem = globalVariables.Items[frierItem.Name];
                 frierItem = null;
-                globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
         }
 

@@ -70,7 +70,7 @@ namespace ABakingSuccess {
                     if (!IsHolding() && bowlItem != null) {
                         GetItem();
                         breadDipAnim.Visible = false;
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     } else if (IsHolding("breadSlice")) {
                         ClearHand();
                         if (bowlItem != null) {
@@ -79,7 +79,7 @@ namespace ABakingSuccess {
                         breadDipAnim.Visible = true;
                         breadDipAnim.Animating = true;
                         State = BowlState.Animating;
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                         globalVariables.PlaySound("SFX_BS_slice_dunk");
                     } else if (IsHolding("rawFrenchToast") && bowlItem == null) {
                         ClearHand();

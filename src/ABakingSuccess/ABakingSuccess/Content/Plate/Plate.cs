@@ -531,7 +531,7 @@ namespace ABakingSuccess
                     else
                     {
                         Swap(ref globalVariables.mouseCursor.HeldItem, ref item);
-                        globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+                        globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
                     }
                 }
                 else if (item == null && canPlace(globalVariables.mouseCursor.HeldItem.Name))
@@ -545,7 +545,7 @@ namespace ABakingSuccess
                 if (item != null)
                     globalVariables.mouseCursor.HeldItem = item;
                 item = null;
-				globalVariables.PlaySound("SFX_Goblet_pick_up_Sample_Artist");
+				globalVariables.PlaySound("SFX_Goblet_pick_up_Mara_Lind");
             }
         }
 
