@@ -798,6 +798,7 @@ namespace ABakingSuccess
                 doughQueue.Enqueue(DoughType.Pancake);
                 display.Add(DoughType.Pancake);
             }
+            updateQueueMarkers();
 
             switch (State)
             {
