@@ -771,6 +771,7 @@ namespace ABakingSuccess
                     && (surveyUri.Scheme == Uri.UriSchemeHttp || surveyUri.Scheme == Uri.UriSchemeHttps))
                 {
                     ProcessStartInfo processStartInfo = new ProcessStartInfo(surveyUri.AbsoluteUri);
+                    processStartInfo.UseShellExecute = true;
                     Process.Start(processStartInfo);
                 }
             }
