@@ -23,7 +23,7 @@ namespace ABakingSuccess.Tests
         }
 
         /// <summary>Types lower-case letters; '\n' is Enter. Each key is held for a few frames.</summary>
-        public IEnumerable<Func<bool>> Type(string text)
+        public IEnumerable<Func<bool>> TypeText(string text)
         {
             foreach (char c in text)
             {

@@ -40,10 +40,10 @@ namespace ABakingSuccess.Tests
         {
             foreach (Func<bool> step in h.ToMainMenu()) yield return step;
             yield return () => MenuState(h) == "CreatePlayer";
-            foreach (Func<bool> step in h.Type("\n")) yield return step;
+            foreach (Func<bool> step in h.TypeText("\n")) yield return step;
             Assert.Equal("CreatePlayer", MenuState(h));
             Assert.False(h.G.PlayerProfile.HasPlayers);
-            foreach (Func<bool> step in h.Type("ann")) yield return step;
+            foreach (Func<bool> step in h.TypeText("ann")) yield return step;
             Assert.Equal("ann", h.Sprite("createPlayerNameLabel").Text);
             h.Click("createPlayerOkButton");
             yield return () => MenuState(h) == "Menu";
@@ -72,7 +72,7 @@ namespace ABakingSuccess.Tests
             Assert.Equal(new[] { "ann" }, Names(h));
             h.Click("profileWindowSlot2");
             yield return () => MenuState(h) == "AddPlayer";
-            foreach (Func<bool> step in h.Type("bob\n")) yield return step;
+            foreach (Func<bool> step in h.TypeText("bob\n")) yield return step;
             yield return () => MenuState(h) == "Profile";
             Assert.Equal(new[] { "ann", "bob" }, Names(h));
             Assert.Equal("bob", h.G.PlayerProfile.PlayerName);
@@ -151,7 +151,7 @@ namespace ABakingSuccess.Tests
             yield return () => MenuState(h) == "Options";
             Assert.True(h.Game.graphics.IsFullScreen);
             GameHost.PushKey(GameHost.LeftAlt, true);
-            foreach (Func<bool> step in h.Type("\n")) yield return step;
+            foreach (Func<bool> step in h.TypeText("\n")) yield return step;
             GameHost.PushKey(GameHost.LeftAlt, false);
             yield return h.Frames(3);
             Assert.False(h.Game.graphics.IsFullScreen);
