@@ -115,7 +115,10 @@ namespace ABakingSuccess.Tests
             string script = Path.Combine(Root, "BSLauncher");
             File.WriteAllText(script, "#!/bin/bash\nsleep 600\n");
             File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserExecute);
-            launcher = Process.Start(script);
+            ProcessStartInfo info = new ProcessStartInfo(script);
+            // its own pipes: the test's output closes when the game's process ends, crashed or not
+            info.RedirectStandardInput = info.RedirectStandardOutput = info.RedirectStandardError = true;
+            launcher = Process.Start(info);
         }
 
         public void KillLauncher()
