@@ -22,16 +22,19 @@ namespace ABakingSuccess.Tests
             SDL_PushEvent(e);
         }
 
-        /// <summary>Types lower-case letters; '\n' is Enter. Each key is held for a few frames.</summary>
+        /// <summary>Types lower-case letters; '\n' is Enter. Each key is held until the game has seen it down, then up.</summary>
         public IEnumerable<Func<bool>> TypeText(string text)
         {
             foreach (char c in text)
             {
                 int keycode = c == '\n' ? 13 : c;
+                Keys key = c == '\n' ? Keys.Enter : Keys.A + (c - 'a');
                 PushKey(keycode, true);
-                yield return Frames(3);
+                yield return () => Keyboard.GetState().IsKeyDown(key);
+                yield return Frames(2);
                 PushKey(keycode, false);
-                yield return Frames(3);
+                yield return () => Keyboard.GetState().IsKeyUp(key);
+                yield return Frames(2);
             }
         }
 
