@@ -330,7 +330,7 @@ namespace ABakingSuccess
         {
             DynamicContentXML.Save(xmlpath);
             string path = System.IO.Directory.GetParent(System.IO.Directory.GetCurrentDirectory()).Parent.Parent.FullName;
-            path = System.IO.Path.Combine(path, "Content\\DynamicContent.xml");
+            path = System.IO.Path.Combine(path, "Content", "DynamicContent.xml");
             DynamicContentXML.Save(path);
         }
 
@@ -1649,8 +1649,8 @@ namespace ABakingSuccess
                 {
                     XmlElement imageElement = DynamicContentXML.CreateElement("Image");
                     imageElement.SetAttribute("TextureName", TexLib.GetTextureName(item.Images[i]));
-                    imageElement.SetAttribute("OffsetX", item.ImageOffsets[i].X.ToString());
-                    imageElement.SetAttribute("OffsetY", item.ImageOffsets[i].Y.ToString());
+                    imageElement.SetAttribute("OffsetX", item.ImageOffsets[i].X.ToString(commaCultureInfo));
+                    imageElement.SetAttribute("OffsetY", item.ImageOffsets[i].Y.ToString(commaCultureInfo));
 
                     itemElement.AppendChild(imageElement);
                 }
@@ -2234,13 +2234,13 @@ namespace ABakingSuccess
             elem.SetAttribute("X", s.X.ToString());
             elem.SetAttribute("Y", s.Y.ToString());
 
-            elem.SetAttribute("Z", s.Z.ToString());
+            elem.SetAttribute("Z", s.Z.ToString(commaCultureInfo));
 
             elem.SetAttribute("TextureName", s.TextureName);
             elem.SetAttribute("HoverTextureName", s.HoverTextureName);
 
-            elem.SetAttribute("HoverImageOffsetX", s.HoverImageOffset.X.ToString());
-            elem.SetAttribute("HoverImageOffsetY", s.HoverImageOffset.Y.ToString());
+            elem.SetAttribute("HoverImageOffsetX", s.HoverImageOffset.X.ToString(commaCultureInfo));
+            elem.SetAttribute("HoverImageOffsetY", s.HoverImageOffset.Y.ToString(commaCultureInfo));
 
             elem.SetAttribute("Selectable", s.Selectable.ToString());
             elem.SetAttribute("Visible", s.Visible.ToString());
@@ -2254,11 +2254,11 @@ namespace ABakingSuccess
             elem.SetAttribute("FontColorG", s.FontColor.G.ToString());
             elem.SetAttribute("FontColorB", s.FontColor.B.ToString());
 
-            elem.SetAttribute("W", s.HitBoxDimensions.X.ToString());
-            elem.SetAttribute("H", s.HitBoxDimensions.Y.ToString());
+            elem.SetAttribute("W", s.HitBoxDimensions.X.ToString(commaCultureInfo));
+            elem.SetAttribute("H", s.HitBoxDimensions.Y.ToString(commaCultureInfo));
 
-            elem.SetAttribute("Scale", s.Scale.ToString());
-            elem.SetAttribute("EulerAngle", s.EulerAngle.ToString());
+            elem.SetAttribute("Scale", s.Scale.ToString(commaCultureInfo));
+            elem.SetAttribute("EulerAngle", s.EulerAngle.ToString(commaCultureInfo));
 
             elem.SetAttribute("AnimationName", s.AnimationName);
             elem.SetAttribute("AnimationDuration", s.AnimationDuration.ToString());

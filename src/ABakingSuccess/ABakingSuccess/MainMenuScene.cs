@@ -2293,6 +2293,9 @@ namespace ABakingSuccess
 
         protected override void processKeyboardInput()
         {
+            if (KeyPressed(Keys.F8)) ChangeTo(Game1.GameState.LevelEditor);
+            if (KeyPressed(Keys.F9)) ChangeTo(Game1.GameState.ItemEditor);
+            if (KeyPressed(Keys.F10)) ChangeTo(Game1.GameState.WindowEditor);
             base.processKeyboardInput();
         }
     }

@@ -421,6 +421,33 @@ namespace ABakingSuccess
         {
             previousMouseState = currentMouseState;
             currentMouseState = Mouse.GetState();
+            if (debugMode)
+            {
+                processDebugModeMouseInput();
+            }
+        }
+
+        /// <summary>
+        /// Mouse in debugging mode: select and drag sprites, RMB shows the sprite list, LMB on it selects
+        /// </summary>
+        private void processDebugModeMouseInput()
+        {
+            int listIndex = spriteListClicked();
+            assignMouseEvents(elementList);
+            if (LeftClick() && listIndex != -1)
+            {
+                foreach (Sprite s in elementList)
+                {
+                    s.Clicked = false;
+                }
+                elementList[listIndex].Clicked = true;
+                selectSpriteIndex = listIndex;
+            }
+            if (RightClick())
+            {
+                showSpriteList = !showSpriteList;
+                spriteListPos = MousePosition;
+            }
         }
 
         /// <summary>
@@ -452,6 +479,14 @@ namespace ABakingSuccess
         {
             previousKeyboardState = currentKeyboardState;
             currentKeyboardState = Keyboard.GetState();
+            if (KeyPressed(Keys.F12))
+            {
+                DebugMode = !DebugMode;
+            }
+            if (debugMode)
+            {
+                processDebugModeKeyboardInput();
+            }
         }
 
         /// <summary>
@@ -588,7 +623,7 @@ namespace ABakingSuccess
             if (previousKeyboardState.IsKeyUp(Keys.F6) && currentKeyboardState.IsKeyDown(Keys.F6))
             {
                 string FILE_NAME = "absLog.txt";
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" + FILE_NAME;
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), FILE_NAME);
                 StreamWriter streamWriter;
                 if (!File.Exists(path))
                 {
@@ -1374,7 +1409,7 @@ namespace ABakingSuccess
                 attribs.Add(x);
                 string y = string.Format("Y={0}", (int)elementList[i].Position.Y);
                 attribs.Add(y);
-                string z = string.Format("Z={0}", elementList[i].Z);
+                string z = string.Format(globalVariables.commaCultureInfo, "Z={0}", elementList[i].Z);
                 attribs.Add(z);
                 string textureName = string.Format("TextureName={0}", elementList[i].TextureName);
                 if (elementList[i].TextureName != null && elementList[i].TextureName != "" && !elementList[i].IsAnimation)
@@ -1386,9 +1421,9 @@ namespace ABakingSuccess
                 {
                     attribs.Add(hoverTextureName);
                 }
-                string hoverOffsetX = string.Format("HoverImageOffsetX={0}", elementList[i].HoverImageOffset.X);
+                string hoverOffsetX = string.Format(globalVariables.commaCultureInfo, "HoverImageOffsetX={0}", elementList[i].HoverImageOffset.X);
                 attribs.Add(hoverOffsetX);
-                string hoverOffsetY = string.Format("HoverImageOffsetY={0}", elementList[i].HoverImageOffset.Y);
+                string hoverOffsetY = string.Format(globalVariables.commaCultureInfo, "HoverImageOffsetY={0}", elementList[i].HoverImageOffset.Y);
                 attribs.Add(hoverOffsetY);
                 string selectable = string.Format("Selectable={0}", elementList[i].Selectable.ToString());
                 attribs.Add(selectable);
@@ -1411,13 +1446,13 @@ namespace ABakingSuccess
                     attribs.Add(cG);
                     attribs.Add(cB);
                 }
-                string w = string.Format("W={0}", elementList[i].HitBoxDimensions.X);
+                string w = string.Format(globalVariables.commaCultureInfo, "W={0}", elementList[i].HitBoxDimensions.X);
                 attribs.Add(w);
-                string h = string.Format("H={0}", elementList[i].HitBoxDimensions.Y);
+                string h = string.Format(globalVariables.commaCultureInfo, "H={0}", elementList[i].HitBoxDimensions.Y);
                 attribs.Add(h);
-                string scale = string.Format("Scale={0}", elementList[i].Scale);
+                string scale = string.Format(globalVariables.commaCultureInfo, "Scale={0}", elementList[i].Scale);
                 attribs.Add(scale);
-                string angle = string.Format("EulerAngle={0}", elementList[i].EulerAngle);
+                string angle = string.Format(globalVariables.commaCultureInfo, "EulerAngle={0}", elementList[i].EulerAngle);
                 attribs.Add(angle);
                 if (elementList[i].IsAnimation)
                 {

@@ -111,9 +111,10 @@ namespace ABakingSuccess
             sceneAnimations.Clear();
         }
 
+        // keeps ResourceManager's white1x1: scenes draw with it by name after clearing
         public void ClearBase()
         {
-            baseTextures.Clear();
+            baseTextures.RemoveAll(p => p.Key != "white1x1");
             baseAnimations.Clear();
         }
 

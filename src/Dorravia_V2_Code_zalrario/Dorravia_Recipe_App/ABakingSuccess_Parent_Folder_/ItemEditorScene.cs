@@ -838,7 +838,7 @@ namespace ABakingSuccess
                 if (KeyPressed(Keys.F9))
                 {
                     String filename = "absLog.txt";
-                    String filePath =Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\" + filename;
+                    String filePath =Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), filename);
                     StreamWriter sw;
                     //Need to 'clear' or 'make new' the file
 				    if (!File.Exists(filePath))
