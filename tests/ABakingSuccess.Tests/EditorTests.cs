@@ -24,7 +24,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void DebugKeyTurnsOnLayoutEditingAndF2SavesTheSpritesToLoadAgainAtTheirNewPlace()
         {
-            GameProcess.Run(Layout, before: h => h.PrepareEditors());
+            GameProcess.Run(Layout, before: h => h.MakeSecondCopyFolder());
         }
 
         private IEnumerable<Func<bool>> Layout(GameHost h)
@@ -55,7 +55,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void LevelEditorSavesAnEditedLevelLoadsItAgainAndTestPlaysIt()
         {
-            GameProcess.Run(Level, before: h => h.PrepareEditors());
+            GameProcess.Run(Level, before: h => h.MakeSecondCopyFolder());
         }
 
         private IEnumerable<Func<bool>> Level(GameHost h)
@@ -95,7 +95,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void ItemEditorAddsALayerToANewItemAndSavesIt()
         {
-            GameProcess.Run(ItemLayer, before: h => h.PrepareEditors());
+            GameProcess.Run(ItemLayer, before: h => h.MakeSecondCopyFolder());
         }
 
         private IEnumerable<Func<bool>> ItemLayer(GameHost h)
@@ -119,7 +119,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void WindowEditorOpensWithEveryTextureRestartsOnF1AndLeavesOnEscape()
         {
-            GameProcess.Run(Window, before: h => h.PrepareEditors());
+            GameProcess.Run(Window, before: h => h.MakeSecondCopyFolder());
         }
 
         private IEnumerable<Func<bool>> Window(GameHost h)
@@ -161,7 +161,7 @@ namespace ABakingSuccess.Tests
         {
             GameProcess.Run(RoundTrips, before: h =>
             {
-                h.PrepareEditors();
+                h.MakeSecondCopyFolder();
                 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             });
         }

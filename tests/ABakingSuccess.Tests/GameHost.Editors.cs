@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using Microsoft.Xna.Framework.Input;
 
 namespace ABakingSuccess.Tests
@@ -30,28 +29,19 @@ namespace ABakingSuccess.Tests
             G.DynamicContentXML.Load(Path.Combine("Content", "DynamicContent.xml"));
         }
 
-        /// <summary>Where Global.SaveXML's second copy lands: Content three folders above the working directory.</summary>
+        /// <summary>
+        /// Where Global.SaveXML's second copy lands from the sandbox (working directory src/bin/run):
+        /// Content three folders up, as src/Content is from the build output src/bin/Debug/net10.0.
+        /// </summary>
         public string SecondCopy
         {
-            get { return Path.Combine(Directory.GetParent(Work).Parent.Parent.FullName, "Content", "DynamicContent.xml"); }
+            get { return Path.Combine(Root, "Content", "DynamicContent.xml"); }
         }
 
-        /// <summary>
-        /// Before the start: makes the second copy's folder, and, while the sandbox's main menu layout
-        /// has no animations for Fay and the zeppelin (the menu updates both while it fades out to
-        /// another scene), gives those two sprites the animations the menu loads.
-        /// </summary>
-        public void PrepareEditors()
+        /// <summary>Before the start: makes the second copy's folder, which the sandbox lacks.</summary>
+        public void MakeSecondCopyFolder()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(SecondCopy));
-            string path = Path.Combine(Work, "Content", "DynamicContent.xml");
-            string xml = File.ReadAllText(path);
-            Match menu = Regex.Match(xml, "<MainMenuScene>.*?</MainMenuScene>", RegexOptions.Singleline);
-            string section = menu.Value;
-            foreach (string[] p in new[] { new[] { "menuFayAnim", "main_menu_fay_anim" }, new[] { "zeppelin", "main_menu_zeppelin_anim" } })
-                section = Regex.Replace(section, "(VariableName=\"" + p[0] + "\"(?![^>]*AnimationName)[^>]*?) */>",
-                    "$1 AnimationName=\"" + p[1] + "\" SpriteMode=\"Animation\" />");
-            File.WriteAllText(path, xml.Replace(menu.Value, section));
         }
     }
 }
