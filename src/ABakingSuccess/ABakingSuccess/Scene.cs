@@ -441,7 +441,6 @@ namespace ABakingSuccess
                     s.Clicked = false;
                 }
                 elementList[listIndex].Clicked = true;
-                selectSpriteIndex = listIndex;
             }
             if (RightClick())
             {
