@@ -330,7 +330,7 @@ namespace ABakingSuccess
         {
             DynamicContentXML.Save(xmlpath);
             string path = System.IO.Directory.GetParent(System.IO.Directory.GetCurrentDirectory()).Parent.Parent.FullName;
-            path = System.IO.Path.Combine(path, "Content\\DynamicContent.xml");
+            path = System.IO.Path.Combine(path, "Content", "DynamicContent.xml");
             DynamicContentXML.Save(path);
         }
 
@@ -1649,8 +1649,8 @@ namespace ABakingSuccess
                 {
                     XmlElement imageElement = DynamicContentXML.CreateElement("Image");
                     imageElement.SetAttribute("TextureName", TexLib.GetTextureName(item.Images[i]));
-                    imageElement.SetAttribute("OffsetX", item.ImageOffsets[i].X.ToString());
-                    imageElement.SetAttribute("OffsetY", item.ImageOffsets[i].Y.ToString());
+                    imageElement.SetAttribute("OffsetX", item.ImageOffsets[i].X.ToString(commaCultureInfo));
+                    imageElement.SetAttribute("OffsetY", item.ImageOffsets[i].Y.ToString(commaCultureInfo));
 
                     itemElement.AppendChild(imageElement);
                 }
