@@ -297,7 +297,7 @@ namespace ABakingSuccess {
 			}
 
 			if ( uiEndWindowContinueButton.Clicked ) {
-				if ( Bakery.CurrentLevel.State == BakeryLevel.LevelState.Open && Bakery.CurrentLevelInfo.grade == 0 ) {
+				if ( Bakery.CurrentLevelInfo.State == LevelInfo.LevelState.Open && Bakery.CurrentLevelInfo.grade == 0 ) {
 					globalVariables.PlaySound("SFX_BS_button-11_SoundJay");
 					return;
 				}
