@@ -51,7 +51,7 @@ namespace ABakingSuccess.Tests
             Assert.True(h.Sprite("uiPlatform").Y > 672);
             yield return h.BakeryIn("Scene");
             Assert.Equal(672, h.Sprite("uiPlatform").Y);
-            Assert.False(h.Sprite("uiStartWindow").Visible);
+            Assert.True(h.Sprite("uiStartWindow").IsFadedOut);
             Assert.All(new[] { "uiPaper", "uiClock", "uiClockHand", "uiCashLabel", "uiPlatformMenuButton" }, n => Assert.True(h.Sprite(n).Visible, n));
             Assert.Equal(Bakery(h).CurrentLevel.OkScoreLimit.ToString(), h.Sprite("uiSalesGoalLabel").Text);
             TimeSpan left = Remaining(h);
@@ -167,9 +167,32 @@ namespace ABakingSuccess.Tests
             yield return h.Seconds(1);
             Assert.Equal(frozen, Remaining(h));
             yield return () => !GameHost.Get<bool>(h.Scene, "timeBoost");
-            yield return h.Seconds(1);
+            yield return () => !h.Sprite("uiTimeBoost").Visible;
             Assert.True(Remaining(h) < frozen);
-            Assert.False(h.Sprite("uiTimeBoost").Visible);
+        }
+
+        [Fact]
+        public void EveryBakeryLevelStartsAndLevelTenHasTheDonutStationsOfItsTutorial()
+        {
+            GameProcess.Run(EveryLevel);
+        }
+
+        private IEnumerable<Func<bool>> EveryLevel(GameHost h)
+        {
+            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
+            h.G.PlayerProfile.AddPlayer("Tester");
+            Assert.Equal(10, h.G.Levels.Count);
+            for (int i = 0; i < h.G.Levels.Count; i++)
+            {
+                h.G.CurrentBakeryLevelIndex = i;
+                h.SceneMan.LoadScene("Bakery");
+                yield return h.SceneIs<BakeryScene>();
+                yield return () => new[] { "Intro", "Tutorial", "Shop", "Pregame" }.Contains(GameHost.StateOf(h.Scene));
+            }
+            Assert.True(h.Sprite("donutButton").Visible);
+            Assert.True(h.Sprite("cookingPotFront").Visible);
+            Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
+            yield return () => h.NextIntroPart() && tutorial.State == Tutorial.TutorialState.Waiting;
         }
 
         [Fact]

@@ -35,12 +35,19 @@ namespace ABakingSuccess.Tests
         {
             return () =>
             {
-                Introductor intro = Get<Introductor>(Scene, "introductor");
-                if (intro.State == Introductor.IntroductorState.Waiting) Call(intro, "Next");
+                NextIntroPart();
                 Tutorial tutorial = Get<Tutorial>(Scene, "tutorial");
                 if (tutorial.State == Tutorial.TutorialState.Waiting) tutorial.State = Tutorial.TutorialState.Disabled;
                 return BakeryIn("Pregame")() && Sprite("uiStartButton").Alpha == 255;
             };
+        }
+
+        /// <summary>Moves a bakery intro waiting on its part to the next, as its button does; true.</summary>
+        public bool NextIntroPart()
+        {
+            Introductor intro = Get<Introductor>(Scene, "introductor");
+            if (intro.State == Introductor.IntroductorState.Waiting) Call(intro, "Next");
+            return true;
         }
 
         public Func<bool> BakeryIn(string state)
