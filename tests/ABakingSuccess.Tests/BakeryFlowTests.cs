@@ -46,6 +46,7 @@ namespace ABakingSuccess.Tests
         {
             foreach (Func<bool> step in h.ToBakeryLevel(1)) yield return step;
             Assert.False(h.Sprite("uiPlatform").Visible);
+            yield return () => h.Sprite("uiFayEyes").Visible;
             h.Click("uiStartButton");
             yield return h.BakeryIn("ShowUI");
             Assert.True(h.Sprite("uiPlatform").Y > 672);
@@ -57,7 +58,10 @@ namespace ABakingSuccess.Tests
             TimeSpan left = Remaining(h);
             float angle = h.Sprite("uiClockHand").EulerAngle;
             Bakery(h).Score = 7;
+            h.G.PlayerProfile.Cookies = 2;
             yield return h.Seconds(1);
+            Assert.True(h.Sprite("cookies").Visible);
+            Assert.Equal(h.G.TexLib["bky_cookie_02"], h.Sprite("cookies").Image);
             Assert.True(Remaining(h) < left);
             Assert.True(h.Sprite("uiClockHand").EulerAngle > angle);
             Assert.Equal("7", h.Sprite("uiCashLabel").Text);
