@@ -24,7 +24,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void DebugKeyTurnsOnLayoutEditingAndF2SavesTheSpritesToLoadAgainAtTheirNewPlace()
         {
-            GameProcess.Run(Layout, before: h => h.MakeSecondCopyFolder());
+            GameProcess.Run(Layout);
         }
 
         private IEnumerable<Func<bool>> Layout(GameHost h)
@@ -41,7 +41,7 @@ namespace ABakingSuccess.Tests
             yield return () => label.Selected;
             label.Position += new Vector2(50, 30);
             h.DebugKeyDown(scene, Keys.F2);
-            Assert.Equal(File.ReadAllText(Path.Combine("Content", "DynamicContent.xml")), File.ReadAllText(h.SecondCopy));
+            Assert.Equal(File.ReadAllText(Path.Combine("Content", "DynamicContent.xml")), File.ReadAllText(h.XmlCopy));
             h.ReloadXml();
             h.SceneMan.LoadScene("LevelEditor");
             yield return () => h.Scene != scene && h.Scene is LevelEditScene;
@@ -55,7 +55,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void LevelEditorSavesAnEditedLevelLoadsItAgainAndTestPlaysIt()
         {
-            GameProcess.Run(Level, before: h => h.MakeSecondCopyFolder());
+            GameProcess.Run(Level);
         }
 
         private IEnumerable<Func<bool>> Level(GameHost h)
@@ -95,7 +95,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void ItemEditorAddsALayerToANewItemAndSavesIt()
         {
-            GameProcess.Run(ItemLayer, before: h => h.MakeSecondCopyFolder());
+            GameProcess.Run(ItemLayer);
         }
 
         private IEnumerable<Func<bool>> ItemLayer(GameHost h)
@@ -119,7 +119,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void WindowEditorOpensWithEveryTextureRestartsOnF1AndLeavesOnEscape()
         {
-            GameProcess.Run(Window, before: h => h.MakeSecondCopyFolder());
+            GameProcess.Run(Window);
         }
 
         private IEnumerable<Func<bool>> Window(GameHost h)
@@ -159,11 +159,7 @@ namespace ABakingSuccess.Tests
         [Fact]
         public void SpritesLevelsAndItemsSavedUnderACultureWithoutDecimalCommasLoadBackTheSame()
         {
-            GameProcess.Run(RoundTrips, before: h =>
-            {
-                h.MakeSecondCopyFolder();
-                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            });
+            GameProcess.Run(RoundTrips, before: h => CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture);
         }
 
         private IEnumerable<Func<bool>> RoundTrips(GameHost h)

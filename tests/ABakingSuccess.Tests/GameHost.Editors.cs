@@ -28,20 +28,5 @@ namespace ABakingSuccess.Tests
         {
             G.DynamicContentXML.Load(Path.Combine("Content", "DynamicContent.xml"));
         }
-
-        /// <summary>
-        /// Where Global.SaveXML's second copy lands from the sandbox (working directory src/bin/run):
-        /// Content three folders up, as src/Content is from the build output src/bin/Debug/net10.0.
-        /// </summary>
-        public string SecondCopy
-        {
-            get { return Path.Combine(Root, "Content", "DynamicContent.xml"); }
-        }
-
-        /// <summary>Before the start: makes the second copy's folder, which the sandbox lacks.</summary>
-        public void MakeSecondCopyFolder()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(SecondCopy));
-        }
     }
 }

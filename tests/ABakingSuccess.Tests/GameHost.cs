@@ -90,7 +90,7 @@ namespace ABakingSuccess.Tests
         public GameHost(Action<GameHost> prepare = null)
         {
             Root = Path.Combine(Path.GetTempPath(), "abs-tests", Guid.NewGuid().ToString("N"));
-            Work = Path.Combine(Root, "src", "bin", "run");
+            Work = Path.Combine(Root, "src", "bin", "Debug", "run");
             Config = Path.Combine(Root, "config");
             Desktop = Path.Combine(Root, "home", "Desktop");
             string output = AppContext.BaseDirectory;
