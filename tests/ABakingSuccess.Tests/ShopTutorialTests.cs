@@ -78,5 +78,270 @@ namespace ABakingSuccess.Tests
             yield return In(h, "Pregame");
             Assert.True(h.Sprite("shopUtensils").Visible);
         }
+
+        /// <summary>Waits for the tutorial's next part to wait for its event, checks its kind and the sprite it waits for.</summary>
+        private static IEnumerable<Func<bool>> Part(GameHost h, Tutorial tutorial, TutorialPart.PartType type, string clickSprite = null)
+        {
+            TutorialPart previous = tutorial.CurrentPart;
+            yield return () => tutorial.State == Tutorial.TutorialState.Waiting && tutorial.CurrentPart != previous;
+            Assert.Equal(type, tutorial.CurrentPart.Type);
+            Assert.Equal(clickSprite, tutorial.CurrentPart.clickSprite?.VariableName);
+            TutorialPart part = tutorial.CurrentPart;
+            yield return h.Frames(10);
+            Assert.Same(part, tutorial.CurrentPart);
+        }
+
+        [Fact]
+        public void TheFirstLevelsTutorialIsFollowedStepByStepToPlay()
+        {
+            GameProcess.Run(FirstTutorial);
+        }
+
+        private IEnumerable<Func<bool>> FirstTutorial(GameHost h)
+        {
+            foreach (Func<bool> step in ToLevel(h, 0)) yield return step;
+            foreach (Func<bool> step in CloseIntro(h)) yield return step;
+            Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
+            Sprite ok = GameHost.Get<Sprite>(tutorial, "tutorialMessageWindowOkButton");
+            bool doughReady = false, breadBaked = false;
+            GameHost.Get<DoughMachine>(h.Scene, "doughMachine").Ready += (s, e) => doughReady = true;
+            GameHost.Get<Oven>(h.Scene, "oven1").Ready += (s, e) => breadBaked = true;
+            Customer customer = GameHost.Get<Customer>(h.Scene, "customerMid");
+
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.StartWindow)) yield return step;
+            Assert.Equal("Tutorial", GameHost.StateOf(h.Scene));
+            h.Press(GameHost.Get<Sprite>(tutorial, "tutorialStartWindowPlayButton"));
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "breadButton")) yield return step;
+            h.Press(h.Sprite("breadButton"));
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            Assert.Equal("Dough Master", tutorial.CurrentPart.Header);
+            h.Press(ok);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "dough1")) yield return step;
+            yield return () => doughReady;
+            h.Press(h.Sprite("dough1"));
+            Assert.Equal("breadDough", h.G.mouseCursor.HeldItem.Name);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "ovenHotspotLow")) yield return step;
+            h.Press(h.Sprite("ovenHotspotLow"));
+            Assert.Null(h.G.mouseCursor.HeldItem);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            h.Press(ok);
+            yield return () => tutorial.CurrentPart.Type == TutorialPart.PartType.WaitTimer;
+            Assert.NotEqual(Customer.CustomerState.Disabled, customer.State);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            Assert.Equal("A customer has arrived!", tutorial.CurrentPart.Header);
+            h.Press(ok);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "ovenHotspotLow")) yield return step;
+            yield return () => breadBaked;
+            h.Press(h.Sprite("ovenHotspotLow"));
+            Assert.Equal("bread", h.G.mouseCursor.HeldItem.Name);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "customer2Hotspot")) yield return step;
+            yield return () => customer.State == Customer.CustomerState.Wait;
+            h.Press(h.Sprite("customer2Hotspot"));
+            Assert.Null(h.G.mouseCursor.HeldItem);
+            Assert.NotEqual(Customer.CustomerState.Wait, customer.State);
+            yield return () => tutorial.CurrentPart.Type == TutorialPart.PartType.WaitTimer;
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            Assert.Equal("Finishing a level", tutorial.CurrentPart.Header);
+            h.Press(ok);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            h.Press(ok);
+            yield return In(h, "Pregame");
+            Assert.Equal(Tutorial.TutorialState.Disabled, tutorial.State);
+            yield return () => h.Sprite("uiStartButton").IsFadedIn;
+            h.Click("uiStartButton");
+            yield return () => GameHost.StateOf(h.Scene) != "Pregame";
+            Assert.Contains(GameHost.StateOf(h.Scene), new[] { "ShowUI", "Scene" });
+        }
+
+        /// <summary>
+        /// From the level's start (intro, tutorial skipped) to play: Start on the start window, the UI
+        /// platform taken as shown (its show is the level flow's), then the scene plays.
+        /// </summary>
+        private static IEnumerable<Func<bool>> ToPlay(GameHost h)
+        {
+            foreach (Func<bool> step in CloseIntro(h)) yield return step;
+            Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
+            yield return () => tutorial.State == Tutorial.TutorialState.Waiting;
+            h.Press(GameHost.Get<Sprite>(tutorial, "tutorialStartWindowSkipButton"));
+            yield return In(h, "Pregame");
+            yield return () => h.Sprite("uiStartButton").IsFadedIn;
+            h.Click("uiStartButton");
+            yield return In(h, "ShowUI");
+            object uiState = GameHost.Get<object>(h.Scene, "uiState");
+            GameHost.Set(h.Scene, "uiState", Enum.Parse(uiState.GetType(), "Visible"));
+            yield return In(h, "Scene");
+        }
+
+        /// <summary>Escape during play, as the menu button does: the options layer opens.</summary>
+        private static void PressEscape(GameHost h)
+        {
+            GameHost.Set(h.Scene, "previousKeyboardState", new KeyboardState(Keys.Escape));
+            GameHost.Set(h.Scene, "currentKeyboardState", new KeyboardState());
+            GameHost.Call(h.Scene, "processKeyboardInput");
+        }
+
+        [Fact]
+        public void TheInLevelMenuResumesRestartsTheLevelAndLeavesForTheMainMenu()
+        {
+            GameProcess.Run(Menu);
+        }
+
+        private IEnumerable<Func<bool>> Menu(GameHost h)
+        {
+            foreach (Func<bool> step in ToLevel(h, 0)) yield return step;
+            foreach (Func<bool> step in ToPlay(h)) yield return step;
+            BakeryScene bakery = (BakeryScene)h.Scene;
+            bakery.Score = 5;
+            PressEscape(h);
+            Assert.Equal("Menu", GameHost.StateOf(h.Scene));
+            yield return () => h.Sprite("optionsBg").IsFadedIn;
+            Assert.True(h.Sprite("optionsOkButton").Visible);
+            h.Click("optionsOkButton");
+            yield return In(h, "Scene");
+            yield return () => h.Sprite("optionsBg").IsFadedOut;
+
+            PressEscape(h);
+            yield return () => h.Sprite("optionsBg").IsFadedIn;
+            h.Click("optionsRestartLevelButton");
+            yield return In(h, "Intro");
+            Assert.Same(bakery, h.Scene);
+            Assert.Equal(0, bakery.Score);
+            Assert.False(h.Sprite("optionsBg").Visible);
+
+            foreach (Func<bool> step in ToPlay(h)) yield return step;
+            PressEscape(h);
+            yield return () => h.Sprite("optionsBg").IsFadedIn;
+            h.Click("optionsMainMenuButton");
+            yield return h.SceneIs<MainMenuScene>();
+        }
+
+        [Fact]
+        public void ANewItemIntroShowsEachPartAndClosesBeforeTheTutorial()
+        {
+            GameProcess.Run(Intro);
+        }
+
+        private IEnumerable<Func<bool>> Intro(GameHost h)
+        {
+            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
+            h.G.PlayerProfile.AddPlayer("Baker");
+            h.G.PlayerProfile.Cookies = 1;
+            h.G.CurrentBakeryLevelIndex = 2;
+            h.SceneMan.LoadScene("Bakery");
+            yield return h.SceneIs<BakeryScene>();
+            Introductor intro = GameHost.Get<Introductor>(h.Scene, "introductor");
+            Sprite header = GameHost.Get<Sprite>(intro, "newItemWindowHeader"), ok = GameHost.Get<Sprite>(intro, "newItemWindowOkButton");
+            yield return () => intro.State == Introductor.IntroductorState.Waiting;
+            Assert.Equal("Intro", GameHost.StateOf(h.Scene));
+            Assert.Equal("You got Pink Glaze!", header.Text);
+            Assert.Same(h.G.TexLib["new_item_pink_glaze"], GameHost.Get<Sprite>(intro, "newItemWindowImage").Image);
+            yield return h.Frames(10);
+            Assert.Equal(Introductor.IntroductorState.Waiting, intro.State);
+            h.Press(ok);
+            yield return () => intro.State == Introductor.IntroductorState.Waiting && header.Text != "You got Pink Glaze!";
+            Assert.Equal("You got Cookies!", header.Text);
+            h.Press(ok);
+            yield return In(h, "Tutorial");
+            Assert.Equal(Introductor.IntroductorState.Disabled, intro.State);
+            Assert.False(header.Visible);
+        }
+
+        /// <summary>A right click on a sprite, as the mouse gives it: flagged, then the scene's mouse pass runs.</summary>
+        private static void RightClick(GameHost h, Sprite s)
+        {
+            s.RightClicked = true;
+            GameHost.Set(h.Scene, "previousMouseState", new MouseState(0, 0, 0, ButtonState.Released, ButtonState.Released, ButtonState.Pressed, ButtonState.Released, ButtonState.Released));
+            GameHost.Set(h.Scene, "currentMouseState", new MouseState());
+            GameHost.Call(h.Scene, "processMouseInput");
+        }
+
+        [Fact]
+        public void TheSecondTutorialWaitsForTheDoughMachineARightClickAndTheOven()
+        {
+            GameProcess.Run(SecondTutorial);
+        }
+
+        private IEnumerable<Func<bool>> SecondTutorial(GameHost h)
+        {
+            foreach (Func<bool> step in ToLevel(h, 1)) yield return step;
+            foreach (Func<bool> step in CloseIntro(h)) yield return step;
+            Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
+            bool doughReady = false, ovenReady = false;
+            GameHost.Get<DoughMachine>(h.Scene, "doughMachine").Ready += (s, e) => doughReady = true;
+            GameHost.Get<Oven>(h.Scene, "oven1").Ready += (s, e) => ovenReady = true;
+
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.StartWindow)) yield return step;
+            h.Press(GameHost.Get<Sprite>(tutorial, "tutorialStartWindowPlayButton"));
+            for (int i = 0; i < 3; i++)
+            {
+                foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "breadButton")) yield return step;
+                h.Press(h.Sprite("breadButton"));
+            }
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox2)) yield return step;
+            Assert.True(tutorial.CurrentPart.WaitForDoughMachineReady);
+            Assert.False(doughReady);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "dough1")) yield return step;
+            Assert.True(doughReady);
+            Assert.True(tutorial.CurrentPart.RightClick);
+            RightClick(h, h.Sprite("dough1"));
+            yield return () => tutorial.CurrentPart.Type == TutorialPart.PartType.ExecuteFunction;
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox)) yield return step;
+            Assert.True(tutorial.CurrentPart.WaitForOvenReady);
+            Assert.False(ovenReady);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "ovenHotspotLow")) yield return step;
+            Assert.True(ovenReady);
+            Customer customer = GameHost.Get<Customer>(h.Scene, "customerMid");
+            yield return () => customer.State == Customer.CustomerState.Wait;
+            RightClick(h, h.Sprite("ovenHotspotLow"));
+            Assert.Equal(Customer.CustomerState.FlyServe, customer.State);
+            foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
+            Assert.Equal("Right-click delivery", tutorial.CurrentPart.Header);
+        }
+
+        [Fact]
+        public void TheShopRefusesWhatIsOwnedCancelsAndASignMakesCustomersWaitLonger()
+        {
+            GameProcess.Run(ShopRules);
+        }
+
+        private IEnumerable<Func<bool>> ShopRules(GameHost h)
+        {
+            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
+            h.G.PlayerProfile.AddPlayer("Baker");
+            h.G.PlayerProfile.BakeryData[3].UtensilsLevel = 2;
+            h.G.CurrentBakeryLevelIndex = 3;
+            h.SceneMan.LoadScene("Bakery");
+            yield return h.SceneIs<BakeryScene>();
+            foreach (Func<bool> step in CloseIntro(h)) yield return step;
+            yield return () => GameHost.StateOf(h.Scene, "shopState") == "Shop";
+            Customer before = GameHost.Get<Customer>(h.Scene, "customerLeft"), after = GameHost.Get<Customer>(h.Scene, "customerRight");
+            before.Spawn(Customer.CustomerType.Caretaker);
+
+            Assert.Same(h.G.TexLib["shop_icon_bought"], h.Sprite("shopBought1").Image);
+            Assert.Null(h.Sprite("shopBought2").Image);
+            h.Click("shopItem1");
+            yield return h.Frames(2);
+            Assert.Equal("You already have that! Please choose something else.", h.Sprite("shopBubbleTextBox").Text);
+            Assert.False(h.Sprite("shopItemOkButton").Visible);
+
+            h.Click("shopItemSlot2");
+            yield return () => h.Sprite("shopItemOkButton").Visible;
+            Assert.Equal("A shop sign from the Lake! Customers will see it and wait longer for their orders.", h.Sprite("shopBubbleTextBox").Text);
+            h.Click("shopItemCancelButton");
+            yield return () => !h.Sprite("shopItemOkButton").Visible;
+            Assert.Equal("Please select something to trade!", h.Sprite("shopBubbleTextBox").Text);
+            Assert.Equal("Shop", GameHost.StateOf(h.Scene, "shopState"));
+
+            h.Click("shopItem2");
+            yield return () => h.Sprite("shopItemOkButton").Visible;
+            h.Click("shopItemOkButton");
+            yield return () => GameHost.StateOf(h.Scene, "shopState") == "Disappear";
+            BakeryLevelInfo info = h.G.PlayerProfile.BakeryData[3];
+            Assert.Equal(new[] { 2, 1, 0, 0 }, new[] { info.UtensilsLevel, info.SignLevel, info.OvenMittLevel, info.CurtainLevel });
+            Assert.Same(h.G.TexLib["shop_item_sign_water"], h.Sprite("shopSign").Image);
+            after.Spawn(Customer.CustomerType.Caretaker);
+            yield return () => before.State == Customer.CustomerState.Wait && after.State == Customer.CustomerState.Wait;
+            Assert.Equal(before.patienceTickMs + 500 / 13, after.patienceTickMs);
+        }
     }
 }
