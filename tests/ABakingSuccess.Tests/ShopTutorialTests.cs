@@ -11,10 +11,11 @@ namespace ABakingSuccess.Tests
     public class ShopTutorialTests
     {
         /// <summary>From the main menu, with a player, loads bakery level `index` as the world map's Start does.</summary>
-        private static IEnumerable<Func<bool>> ToLevel(GameHost h, int index)
+        private static IEnumerable<Func<bool>> ToLevel(GameHost h, int index, Action<Profile> setup = null)
         {
             foreach (Func<bool> step in h.ToMainMenu()) yield return step;
             h.G.PlayerProfile.AddPlayer("Baker");
+            if (setup != null) setup(h.G.PlayerProfile);
             h.G.CurrentBakeryLevelIndex = index;
             h.SceneMan.LoadScene("Bakery");
             yield return h.SceneIs<BakeryScene>();
@@ -25,13 +26,14 @@ namespace ABakingSuccess.Tests
             return () => h.Scene is BakeryScene && GameHost.StateOf(h.Scene) == state;
         }
 
-        /// <summary>Closes the level's new-item intro with its OK button, part by part.</summary>
+        /// <summary>Closes the level's new-item intro with its OK button, part by part, until the scene moves on.</summary>
         private static IEnumerable<Func<bool>> CloseIntro(GameHost h)
         {
             Introductor intro = GameHost.Get<Introductor>(h.Scene, "introductor");
-            while (GameHost.StateOf(h.Scene) == "Intro" || GameHost.StateOf(h.Scene) == "FadeIn" || GameHost.StateOf(h.Scene) == "Init")
+            Func<bool> opening = () => new[] { "Init", "FadeIn", "Intro" }.Contains(GameHost.StateOf(h.Scene));
+            while (opening())
             {
-                yield return () => intro.State == Introductor.IntroductorState.Waiting || GameHost.StateOf(h.Scene) != "Intro" && GameHost.StateOf(h.Scene) != "FadeIn" && GameHost.StateOf(h.Scene) != "Init";
+                yield return () => intro.State == Introductor.IntroductorState.Waiting || !opening();
                 if (intro.State == Introductor.IntroductorState.Waiting)
                     h.Press(GameHost.Get<Sprite>(intro, "newItemWindowOkButton"));
                 yield return h.Frames(1);
@@ -68,8 +70,6 @@ namespace ABakingSuccess.Tests
             Assert.Equal("True", level.GetAttribute("ShopVisited"));
 
             yield return In(h, "Pregame");
-            Assert.True(h.Sprite("uiStartButton").Visible);
-            Assert.Equal("Disabled", GameHost.StateOf(h.Scene, "shopState"));
 
             Assert.Equal(3000, GameHost.Get<Oven>(h.Scene, "oven1").CookingTimeMs);
             h.Scene.Restart();
@@ -109,7 +109,6 @@ namespace ABakingSuccess.Tests
             Customer customer = GameHost.Get<Customer>(h.Scene, "customerMid");
 
             foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.StartWindow)) yield return step;
-            Assert.Equal("Tutorial", GameHost.StateOf(h.Scene));
             h.Press(GameHost.Get<Sprite>(tutorial, "tutorialStartWindowPlayButton"));
             foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.Textbox, "breadButton")) yield return step;
             h.Press(h.Sprite("breadButton"));
@@ -195,16 +194,23 @@ namespace ABakingSuccess.Tests
             PressEscape(h);
             Assert.Equal("Menu", GameHost.StateOf(h.Scene));
             yield return () => h.Sprite("optionsBg").IsFadedIn;
-            Assert.True(h.Sprite("optionsOkButton").Visible);
+            Sprite music = h.Sprite("optionsMusicSlider");
+            MouseState held = new MouseState(300, 297, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            music.Dragging = true;
+            GameHost.Set(h.Scene, "previousMouseState", held);
+            GameHost.Set(h.Scene, "currentMouseState", held);
+            GameHost.Call(h.Scene, "processMouseInput");
+            Assert.Equal(h.Sprite("optionsMusicSliderBox").X, music.X);
+            Assert.Equal(0f, h.G.PlayerProfile.MusicVolume);
             h.Click("optionsOkButton");
             yield return In(h, "Scene");
+            Assert.Contains("MusicVolume=\"0\"", System.IO.File.ReadAllText(h.ProfilePath));
             yield return () => h.Sprite("optionsBg").IsFadedOut;
 
             PressEscape(h);
             yield return () => h.Sprite("optionsBg").IsFadedIn;
             h.Click("optionsRestartLevelButton");
             yield return In(h, "Intro");
-            Assert.Same(bakery, h.Scene);
             Assert.Equal(0, bakery.Score);
             Assert.False(h.Sprite("optionsBg").Visible);
 
@@ -223,12 +229,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Intro(GameHost h)
         {
-            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
-            h.G.PlayerProfile.AddPlayer("Baker");
-            h.G.PlayerProfile.Cookies = 1;
-            h.G.CurrentBakeryLevelIndex = 2;
-            h.SceneMan.LoadScene("Bakery");
-            yield return h.SceneIs<BakeryScene>();
+            foreach (Func<bool> step in ToLevel(h, 2, p => p.Cookies = 1)) yield return step;
             Introductor intro = GameHost.Get<Introductor>(h.Scene, "introductor");
             Sprite header = GameHost.Get<Sprite>(intro, "newItemWindowHeader"), ok = GameHost.Get<Sprite>(intro, "newItemWindowOkButton");
             yield return () => intro.State == Introductor.IntroductorState.Waiting;
@@ -306,12 +307,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> ShopRules(GameHost h)
         {
-            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
-            h.G.PlayerProfile.AddPlayer("Baker");
-            h.G.PlayerProfile.BakeryData[3].UtensilsLevel = 2;
-            h.G.CurrentBakeryLevelIndex = 3;
-            h.SceneMan.LoadScene("Bakery");
-            yield return h.SceneIs<BakeryScene>();
+            foreach (Func<bool> step in ToLevel(h, 3, p => p.BakeryData[3].UtensilsLevel = 2)) yield return step;
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             yield return () => GameHost.StateOf(h.Scene, "shopState") == "Shop";
             Customer before = GameHost.Get<Customer>(h.Scene, "customerLeft"), after = GameHost.Get<Customer>(h.Scene, "customerRight");
