@@ -124,7 +124,7 @@ namespace ABakingSuccess.Tests
             Assert.True(p.Solved);
             Assert.Equal(Tutorial.TutorialState.Disabled, tutorial.State);
             Assert.Equal(LevelInfo.LevelState.Passed, h.G.PlayerProfile.MechanicData[0].State);
-            yield return () => GameHost.Get<string>(h.SceneMan, "nextSceneName") == "WorldMap";
+            yield return h.SceneIs<WorldMapScene>();
         }
 
         [Fact]

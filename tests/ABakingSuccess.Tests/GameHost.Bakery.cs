@@ -7,18 +7,24 @@ namespace ABakingSuccess.Tests
     public sealed partial class GameHost
     {
         /// <summary>
-        /// From the main menu, with a player, starts bakery level `index` (open) as the world map's
-        /// Start does (CurrentBakeryLevelIndex, then the "Bakery" scene) and waits for its start
-        /// window. For levels without a shop.
+        /// From the main menu, with a player (its profile set up first, if asked), starts bakery level
+        /// `index` (open) as the world map's Start does: CurrentBakeryLevelIndex, then the "Bakery" scene.
         /// </summary>
-        public IEnumerable<Func<bool>> ToBakeryLevel(int index)
+        public IEnumerable<Func<bool>> LoadBakeryLevel(int index, Action<Profile> setup = null)
         {
             foreach (Func<bool> step in ToMainMenu()) yield return step;
             G.PlayerProfile.AddPlayer("Tester");
             G.PlayerProfile.BakeryData[index].State = LevelInfo.LevelState.Open;
+            if (setup != null) setup(G.PlayerProfile);
             G.CurrentBakeryLevelIndex = index;
             SceneMan.LoadScene("Bakery");
             yield return SceneIs<BakeryScene>();
+        }
+
+        /// <summary>LoadBakeryLevel, then waits for its start window. For levels without a shop.</summary>
+        public IEnumerable<Func<bool>> ToBakeryLevel(int index)
+        {
+            foreach (Func<bool> step in LoadBakeryLevel(index)) yield return step;
             yield return BakeryStartWindow();
         }
 

@@ -10,22 +10,6 @@ namespace ABakingSuccess.Tests
 {
     public class ShopTutorialTests
     {
-        /// <summary>From the main menu, with a player, loads bakery level `index` as the world map's Start does.</summary>
-        private static IEnumerable<Func<bool>> ToLevel(GameHost h, int index, Action<Profile> setup = null)
-        {
-            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
-            h.G.PlayerProfile.AddPlayer("Baker");
-            if (setup != null) setup(h.G.PlayerProfile);
-            h.G.CurrentBakeryLevelIndex = index;
-            h.SceneMan.LoadScene("Bakery");
-            yield return h.SceneIs<BakeryScene>();
-        }
-
-        private static Func<bool> In(GameHost h, string state)
-        {
-            return () => h.Scene is BakeryScene && GameHost.StateOf(h.Scene) == state;
-        }
-
         /// <summary>Closes the level's new-item intro with its OK button, part by part, until the scene moves on.</summary>
         private static IEnumerable<Func<bool>> CloseIntro(GameHost h)
         {
@@ -48,7 +32,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Shop(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 3)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(3)) yield return step;
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             yield return () => GameHost.StateOf(h.Scene, "shopState") == "Shop";
             Assert.Equal("Shop", GameHost.StateOf(h.Scene));
@@ -69,13 +53,13 @@ namespace ABakingSuccess.Tests
             Assert.Equal("1", level.GetAttribute("UtensilsLevel"));
             Assert.Equal("True", level.GetAttribute("ShopVisited"));
 
-            yield return In(h, "Pregame");
+            yield return h.BakeryIn("Pregame");
 
             Assert.Equal(3000, GameHost.Get<Oven>(h.Scene, "oven1").CookingTimeMs);
             h.Scene.Restart();
             Assert.True(GameHost.Get<Oven>(h.Scene, "oven1").CookingTimeMs < 3000 * 0.98);
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
-            yield return In(h, "Pregame");
+            yield return h.BakeryIn("Pregame");
             Assert.True(h.Sprite("shopUtensils").Visible);
         }
 
@@ -99,7 +83,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> FirstTutorial(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 0)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(0)) yield return step;
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
             Sprite ok = GameHost.Get<Sprite>(tutorial, "tutorialMessageWindowOkButton");
@@ -144,7 +128,7 @@ namespace ABakingSuccess.Tests
             h.Press(ok);
             foreach (Func<bool> step in Part(h, tutorial, TutorialPart.PartType.MessageWindow)) yield return step;
             h.Press(ok);
-            yield return In(h, "Pregame");
+            yield return h.BakeryIn("Pregame");
             Assert.Equal(Tutorial.TutorialState.Disabled, tutorial.State);
             yield return () => h.Sprite("uiStartButton").IsFadedIn;
             h.Click("uiStartButton");
@@ -152,23 +136,17 @@ namespace ABakingSuccess.Tests
             Assert.Contains(GameHost.StateOf(h.Scene), new[] { "ShowUI", "Scene" });
         }
 
-        /// <summary>
-        /// From the level's start (intro, tutorial skipped) to play: Start on the start window, the UI
-        /// platform taken as shown (its show is the level flow's), then the scene plays.
-        /// </summary>
+        /// <summary>From the level's start (intro closed, tutorial skipped) to play: Start on the start window.</summary>
         private static IEnumerable<Func<bool>> ToPlay(GameHost h)
         {
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
             yield return () => tutorial.State == Tutorial.TutorialState.Waiting;
             h.Press(GameHost.Get<Sprite>(tutorial, "tutorialStartWindowSkipButton"));
-            yield return In(h, "Pregame");
+            yield return h.BakeryIn("Pregame");
             yield return () => h.Sprite("uiStartButton").IsFadedIn;
             h.Click("uiStartButton");
-            yield return In(h, "ShowUI");
-            object uiState = GameHost.Get<object>(h.Scene, "uiState");
-            GameHost.Set(h.Scene, "uiState", Enum.Parse(uiState.GetType(), "Visible"));
-            yield return In(h, "Scene");
+            yield return h.BakeryIn("Scene");
         }
 
         /// <summary>Escape during play, as the menu button does: the options layer opens.</summary>
@@ -187,7 +165,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Menu(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 0)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(0)) yield return step;
             foreach (Func<bool> step in ToPlay(h)) yield return step;
             BakeryScene bakery = (BakeryScene)h.Scene;
             bakery.Score = 5;
@@ -203,14 +181,14 @@ namespace ABakingSuccess.Tests
             Assert.Equal(h.Sprite("optionsMusicSliderBox").X, music.X);
             Assert.Equal(0f, h.G.PlayerProfile.MusicVolume);
             h.Click("optionsOkButton");
-            yield return In(h, "Scene");
+            yield return h.BakeryIn("Scene");
             Assert.Contains("MusicVolume=\"0\"", System.IO.File.ReadAllText(h.ProfilePath));
             yield return () => h.Sprite("optionsBg").IsFadedOut;
 
             PressEscape(h);
             yield return () => h.Sprite("optionsBg").IsFadedIn;
             h.Click("optionsRestartLevelButton");
-            yield return In(h, "Intro");
+            yield return h.BakeryIn("Intro");
             Assert.Equal(0, bakery.Score);
             Assert.False(h.Sprite("optionsBg").Visible);
 
@@ -229,7 +207,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> Intro(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 2, p => p.Cookies = 1)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(2, p => p.Cookies = 1)) yield return step;
             Introductor intro = GameHost.Get<Introductor>(h.Scene, "introductor");
             Sprite header = GameHost.Get<Sprite>(intro, "newItemWindowHeader"), ok = GameHost.Get<Sprite>(intro, "newItemWindowOkButton");
             yield return () => intro.State == Introductor.IntroductorState.Waiting;
@@ -242,7 +220,7 @@ namespace ABakingSuccess.Tests
             yield return () => intro.State == Introductor.IntroductorState.Waiting && header.Text != "You got Pink Glaze!";
             Assert.Equal("You got Cookies!", header.Text);
             h.Press(ok);
-            yield return In(h, "Tutorial");
+            yield return h.BakeryIn("Tutorial");
             Assert.Equal(Introductor.IntroductorState.Disabled, intro.State);
             Assert.False(header.Visible);
         }
@@ -264,7 +242,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> SecondTutorial(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 1)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(1)) yield return step;
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             Tutorial tutorial = GameHost.Get<Tutorial>(h.Scene, "tutorial");
             bool doughReady = false, ovenReady = false;
@@ -307,7 +285,7 @@ namespace ABakingSuccess.Tests
 
         private IEnumerable<Func<bool>> ShopRules(GameHost h)
         {
-            foreach (Func<bool> step in ToLevel(h, 3, p => p.BakeryData[3].UtensilsLevel = 2)) yield return step;
+            foreach (Func<bool> step in h.LoadBakeryLevel(3, p => p.BakeryData[3].UtensilsLevel = 2)) yield return step;
             foreach (Func<bool> step in CloseIntro(h)) yield return step;
             yield return () => GameHost.StateOf(h.Scene, "shopState") == "Shop";
             Customer before = GameHost.Get<Customer>(h.Scene, "customerLeft"), after = GameHost.Get<Customer>(h.Scene, "customerRight");

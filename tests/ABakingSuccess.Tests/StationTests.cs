@@ -22,11 +22,7 @@ namespace ABakingSuccess.Tests
         /// <summary>From the main menu, with a player, opens bakery level `index` and puts it in play.</summary>
         private static IEnumerable<Func<bool>> ToLevel(GameHost h, int index)
         {
-            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
-            h.G.PlayerProfile.AddPlayer("Baker");
-            h.G.CurrentBakeryLevelIndex = index;
-            h.SceneMan.LoadScene("Bakery");
-            yield return h.SceneIs<BakeryScene>();
+            foreach (Func<bool> step in h.LoadBakeryLevel(index)) yield return step;
             yield return () => GameHost.StateOf(h.Scene) != "Init" && GameHost.StateOf(h.Scene) != "FadeIn";
             Part<Introductor>(h, "introductor").State = Introductor.IntroductorState.Disabled;
             Part<Tutorial>(h, "tutorial").State = Tutorial.TutorialState.Disabled;
