@@ -51,6 +51,8 @@ namespace ABakingSuccess.Tests
                 info.ArgumentList.Add(test.DeclaringType.FullName);
                 info.ArgumentList.Add(test.Name);
                 info.Environment[ChildVariable] = "1";
+                // Mesa's llvmpipe can hang joining its render threads when the window closes (XCloseDisplay)
+                info.Environment["LP_NUM_THREADS"] = "0";
                 info.RedirectStandardError = true;
                 info.RedirectStandardOutput = true;
                 using (Process p = Process.Start(info))
