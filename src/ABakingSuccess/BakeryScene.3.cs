@@ -131,7 +131,8 @@ namespace ABakingSuccess
         }
 
         /// <summary>
-        /// Counts the level time down and turns the clock hand; warns under 5 seconds and ends the level at zero.
+        /// Counts the level time down and turns the clock hand; warns under 5 seconds and ends the level at zero
+        /// or once every customer is served.
         /// </summary>
         /// <param name="gameTime">The delta time.</param>
         private void updateLevelClock(GameTime gameTime)
@@ -142,7 +143,8 @@ namespace ABakingSuccess
                 hurryState = HurryState.Appear;
                 globalVariables.PlaySound("SFX_BS_time_warning");
             }
-            if (remainingLevelTime > TimeSpan.Zero)
+            if (remainingLevelTime > TimeSpan.Zero
+                && (customerStack.Count > 0 || customerLeft.Enabled || customerMid.Enabled || customerRight.Enabled))
             {
                 double angle = remainingLevelTime.TotalMilliseconds / levelTime.TotalMilliseconds;
                 float rangle = (float)angle * 360;

@@ -297,12 +297,15 @@ namespace ABakingSuccess {
 			}
 
 			if ( uiEndWindowContinueButton.Clicked ) {
-				if ( Bakery.CurrentLevelInfo.State == LevelInfo.LevelState.Open && Bakery.CurrentLevelInfo.grade == 0 ) {
+				if ( !globalVariables.TestingLevel && Bakery.CurrentLevelInfo.State == LevelInfo.LevelState.Open && Bakery.CurrentLevelInfo.grade == 0 ) {
 					globalVariables.PlaySound("SFX_BS_button-11_SoundJay");
 					return;
 				}
 				globalVariables.PlaySound("SFX_BS_button-30_Soundjay");
-				Bakery.ChangeTo(Game1.GameState.WorldMap);
+				if ( globalVariables.TestingLevel )
+					Bakery.ChangeTo(Game1.GameState.LevelEditor);
+				else
+					Bakery.ChangeTo(Game1.GameState.WorldMap);
 			}
 		}
 

@@ -97,6 +97,36 @@ namespace ABakingSuccess.Tests
         }
 
         [Fact]
+        public void ServingTheLastCustomerEndsTheLevelBeforeItsTime()
+        {
+            GameProcess.Run(AllServed);
+        }
+
+        private IEnumerable<Func<bool>> AllServed(GameHost h)
+        {
+            foreach (Func<bool> step in h.ToBakeryPlay(1)) yield return step;
+            Stack<Customer.CustomerType> queue = GameHost.Get<Stack<Customer.CustomerType>>(h.Scene, "customerStack");
+            while (queue.Count > 1) queue.Pop();
+            GameHost.Set(h.Scene, "remainingCustomerSpawnTimeMs", 0);
+            Customer[] customers = { Bakery(h).customerLeft, Bakery(h).customerMid, Bakery(h).customerRight };
+            yield return () => queue.Count == 0;
+            Customer last = customers.Single(c => c.Enabled);
+            yield return () => last.CanServe;
+            yield return h.Seconds(1);
+            Assert.Equal("Scene", GameHost.StateOf(h.Scene));
+            yield return () =>
+            {
+                if (last.CanServe) last.FlyServe(last.OrderItem, Vector2.Zero);
+                return GameHost.StateOf(h.Scene) != "Scene";
+            };
+            Assert.Equal("HideUI", GameHost.StateOf(h.Scene));
+            Assert.False(last.Enabled);
+            Assert.Equal(1, Bakery(h).CustomersServed);
+            Assert.True(Remaining(h) > TimeSpan.FromMinutes(1));
+            yield return () => EndScreen(h).State == EndLevelScreen.ScreenState.Visible;
+        }
+
+        [Fact]
         public void PerfectLevelThreeSavesItsGradeShowsConfettiAndContinuesToCutsceneTwo()
         {
             GameProcess.Run(Perfect);

@@ -84,12 +84,66 @@ namespace ABakingSuccess.Tests
             BakeryScene bakery = (BakeryScene)h.Scene;
             Assert.True(h.G.TestingLevel);
             Assert.Same(level, bakery.CurrentLevel);
-            GameHost.Call(bakery, "endLevel");
-            EndLevelScreen end = GameHost.Get<EndLevelScreen>(bakery, "endLevelScreen");
+            foreach (Func<bool> step in EndTestPlayWith(h, "uiEndWindowMainMenuButton")) yield return step;
+        }
+
+        /// <summary>Ends a test-play, presses a button of its end window and waits for the level editor.</summary>
+        private static IEnumerable<Func<bool>> EndTestPlayWith(GameHost h, string button)
+        {
+            GameHost.Call(h.Scene, "endLevel");
+            EndLevelScreen end = GameHost.Get<EndLevelScreen>(h.Scene, "endLevelScreen");
             yield return () => end.State == EndLevelScreen.ScreenState.Visible;
-            GameHost.Get<Sprite>(end, "uiEndWindowMainMenuButton").Clicked = true;
+            GameHost.Get<Sprite>(end, button).Clicked = true;
             end.ProcessMouseEvents();
             yield return h.SceneIs<LevelEditScene>();
+        }
+
+        [Fact]
+        public void LevelEditorTestPlaysAShopLevelToItsStartWindowAndContinueReturnsToTheEditor()
+        {
+            GameProcess.Run(ShopLevel);
+        }
+
+        private IEnumerable<Func<bool>> ShopLevel(GameHost h)
+        {
+            foreach (Func<bool> step in ToEditor<LevelEditScene>(h, Keys.F8)) yield return step;
+            for (int i = 1; i <= 3; i++)
+            {
+                h.Click("nextLevelSlotButton");
+                yield return () => GameHost.Get<BakeryLevel>(h.Scene, "currentLevel") == h.G.Levels[i];
+            }
+            Assert.True(h.G.Levels[3].HasShop);
+            h.Click("playCurrentButton");
+            yield return h.SceneIs<BakeryScene>();
+            yield return h.BakeryStartWindow();
+            foreach (Func<bool> step in EndTestPlayWith(h, "uiEndWindowContinueButton")) yield return step;
+        }
+
+        [Fact]
+        public void ALeftClickOnANameInTheWrappedSpriteListSelectsThatSprite()
+        {
+            GameProcess.Run(SpriteList);
+        }
+
+        private IEnumerable<Func<bool>> SpriteList(GameHost h)
+        {
+            foreach (Func<bool> step in h.ToMainMenu()) yield return step;
+            Scene menu = h.Scene;
+            h.HoldKeys(menu, Keys.F12);
+            yield return () => menu.DebugMode;
+            GameHost.Set(menu, "spriteListPos", new Vector2(420, 20));
+            GameHost.Set(menu, "showSpriteList", true);
+            yield return h.Frames(2);
+            List<Sprite> sprites = h.Sprites();
+            int row = sprites.IndexOf(h.Sprite("menuFayEyes"));
+            int lineSpacing = h.G.debugFont.LineSpacing;
+            Assert.True(GameHost.Get<Vector2>(menu, "spriteListDim").Y < sprites.Count * lineSpacing, "the list wraps");
+            ButtonState up = ButtonState.Released, down = ButtonState.Pressed;
+            int y = 20 + row * lineSpacing + lineSpacing / 2;
+            GameHost.Set(menu, "previousMouseState", new MouseState(440, y, 0, down, up, up, up, up));
+            GameHost.Set(menu, "currentMouseState", new MouseState(440, y, 0, up, up, up, up, up));
+            GameHost.Call(menu, "processDebugModeMouseInput");
+            Assert.Equal(new[] { "menuFayEyes" }, sprites.Where(s => s.Clicked).Select(s => s.VariableName));
         }
 
         [Fact]

@@ -179,15 +179,15 @@ namespace ABakingSuccess.Tests
         private IEnumerable<Func<bool>> Result(GameHost h)
         {
             foreach (Func<bool> step in h.ToPantry(1)) yield return step;
-            foreach (int found in new[] { 10, 5, 3 })
+            foreach (int found in new[] { 10, 4, 3 })
             {
                 h.Click("uiStartWindowCheckPantryButton");
                 yield return h.PantryIn("Scene");
                 foreach (Sprite item in Listed(h).Take(found)) h.Press(item);
                 if (found < 10) GameHost.Set(h.Scene, "remainingLevelTime", TimeSpan.FromMilliseconds(100));
                 yield return h.PantryIn("Postgame");
-                int cookies = found == 10 ? 3 : found >= 5 ? 2 : 1;
-                string bubble = found == 10 ? "stg_perfect_bubble" : found >= 5 ? "stg_ok_bubble" : "stg_bad_bubble";
+                int cookies = found == 10 ? 3 : found >= 4 ? 2 : 1;
+                string bubble = found == 10 ? "stg_perfect_bubble" : found >= 4 ? "stg_ok_bubble" : "stg_bad_bubble";
                 Assert.Equal(cookies, h.G.PlayerProfile.Cookies);
                 Assert.Same(h.G.TexLib[bubble], h.Sprite("uiEndWindow").Image);
                 Assert.Same(h.G.TexLib["stg_cookie_" + cookies], h.Sprite("uiEndWindowCookies").Image);

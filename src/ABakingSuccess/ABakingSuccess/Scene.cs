@@ -460,7 +460,7 @@ namespace ABakingSuccess
             if (x > spriteListPos.X && x < spriteListPos.X
                 + spriteListDim.X && y > spriteListPos.Y && y < spriteListPos.Y + spriteListDim.Y && showSpriteList == true)
             {
-                float itemHeight = spriteListDim.Y / elementList.Count;
+                float itemHeight = debugFont.LineSpacing;
                 float cursorPosRelative = currentMouseState.Y - spriteListPos.Y; //Y position of the cursor relative to the spriteList
                 for (int i = 0; i < elementList.Count; i++)
                 {

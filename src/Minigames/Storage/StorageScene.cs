@@ -1234,7 +1234,7 @@ namespace ABakingSuccess
                             uiEndWindow.Image = globalVariables.TexLib["stg_bad_bubble"];
                             globalVariables.PlayerProfile.Cookies = 1;
                         }
-                        else if (temp >= 5)
+                        else if (temp >= 4)
                         {
                             uiFayFace.Visible = false;
                             uiEndWindowCookies.Image = globalVariables.TexLib["stg_cookie_2"];

@@ -666,7 +666,7 @@ namespace ABakingSuccess
                         } else if (tutorial != null) {
                             tutorial.Start();
                             State = SceneState.Tutorial;
-                        } else if (CurrentLevel.HasShop && !CurrentLevelInfo.shopVisited) {
+                        } else if (CurrentLevel.HasShop && CurrentLevelInfo != null && !CurrentLevelInfo.shopVisited) {
                             shopState = ShopState.Init;
                             State = SceneState.Shop;
                         } else {
@@ -681,7 +681,7 @@ namespace ABakingSuccess
                         if (tutorial != null) {
                             tutorial.Start();
                             State = SceneState.Tutorial;
-                        } else if (CurrentLevel.HasShop && !CurrentLevelInfo.shopVisited) {
+                        } else if (CurrentLevel.HasShop && CurrentLevelInfo != null && !CurrentLevelInfo.shopVisited) {
                             shopState = ShopState.Init;
                             State = SceneState.Shop;
                         } else {
@@ -694,7 +694,7 @@ namespace ABakingSuccess
                     updateHovers();
                     tutorial.Update(gameTime);
                     if (tutorial.State == Tutorial.TutorialState.Disabled) {
-                        if (CurrentLevel != null && CurrentLevel.HasShop && !CurrentLevelInfo.shopVisited) {
+                        if (CurrentLevel != null && CurrentLevel.HasShop && CurrentLevelInfo != null && !CurrentLevelInfo.shopVisited) {
                             shopState = ShopState.Init;
                             State = SceneState.Shop;
                         } else {
