@@ -207,6 +207,17 @@ namespace ABakingSuccess
                     doneButton.FadeIn(300);
                     textbox.FadeIn(300);
 
+                    bakerIcon.FadeIn(300);
+                    patissierIcon.FadeIn(300);
+                    enduringIcon.FadeIn(300);
+                    travellerIcon.FadeIn(300);
+                    adventurerIcon.FadeIn(300);
+                    explorerIcon.FadeIn(300);
+                    challengerIcon.FadeIn(300);
+                    everlastingIcon.FadeIn(300);
+                    victoriousIcon.FadeIn(300);
+                    globetrotterIcon.FadeIn(300);
+
                     bakerHotspot.Visible = true;
                     patissierHotspot.Visible = true;
                     enduringHotspot.Visible = true;
