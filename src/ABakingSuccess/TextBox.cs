@@ -36,6 +36,7 @@ namespace ABakingSuccess
             this.image = image;
             this.font = font;
             this.text = "";
+            this.formattedText = "";
             this.textArea = new Rectangle(0, 0, image.Width, image.Height);
             this.pixelTexture = null;
         }
@@ -47,6 +48,8 @@ namespace ABakingSuccess
         public TextBox(Texture2D image, SpriteFont font, string text, Vector2 position) : this(image, font, text)
         {
             this.position = position;
+            this.textArea.X = (int)position.X;
+            this.textArea.Y = (int)position.Y;
         }
         public TextBox(Texture2D image, SpriteFont font, string text, Vector2 position, int xBorder, int yBorder) : this(image, font, text, position)
         {
