@@ -42,7 +42,8 @@ namespace ABakingSuccess
         }
         public void SetCursor(string cursorName)
         {
-            if (cursorLibrary[cursorName] != null)
+            Texture2D image;
+            if (cursorLibrary.TryGetValue(cursorName, out image) && image != null)
             {
                 currentCursor = cursorName;
                 currentCursorImage = cursorLibrary[cursorName];
