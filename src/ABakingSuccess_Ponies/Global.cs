@@ -2569,6 +2569,7 @@ namespace ABakingSuccess
                         CurrentMusic.Play();
 
                         currentMusicName = songName;
+                        fadingOutMusic = false;
 
                     }
                 }
