@@ -100,6 +100,7 @@ namespace ABakingSuccess
             ovenCookie.Visible = false;
             flyInSprite = null;
             flyCookItem = null;
+            cookItem = null;
         }
 
         private void giveCooking()
