@@ -486,9 +486,15 @@ namespace ABakingSuccess
             return (float)newScale;
         }
 
+        private int pendingClicks()
+        {
+            return new[] { breadButtonClicked, bunButtonClicked, cakeButtonClicked, coneButtonClicked,
+                           cookieButtonClicked, donutButtonClicked, pancakeButtonClicked }.Count(c => c);
+        }
+
         public void ProcessClick()
         {
-            if (doughQueue.Count < 3)
+            if (doughQueue.Count + pendingClicks() < 3)
             {
                 if (breadButton.Clicked && !breadButtonClicked)
                 {
