@@ -147,6 +147,8 @@ namespace ABakingSuccess
 				if (this.BakeryData[i].State == LevelInfo.LevelState.Passed)
 					lastPassed = i;
 			}
+			if (lastPassed < 0)
+				return default(BakeryLevelInfo);
 			return this.BakeryData[lastPassed];
 		}
 
