@@ -550,7 +550,7 @@ namespace ABakingSuccess
                 }
                 if (value == AnimationModes.Backward)
                 {
-                    currentFrame = animationFrames.Count - 1;
+                    currentFrame = LastFrameIndex;
                 }
             }
         }
@@ -600,6 +600,7 @@ namespace ABakingSuccess
             remainingAnimationFrameTimeMs = cloneSprite.remainingAnimationFrameTimeMs;
             AnimationMode = cloneSprite.AnimationMode;
 
+            globalVariables = cloneSprite.globalVariables;
             HoverImage = cloneSprite.HoverImage;
             HoverImageOffset = cloneSprite.HoverImageOffset;
 
@@ -621,7 +622,6 @@ namespace ABakingSuccess
 
             Scale = cloneSprite.Scale;
             Selectable = cloneSprite.Selectable;
-            globalVariables = cloneSprite.globalVariables;
 
             TextureName = cloneSprite.TextureName;
             HoverTextureName = cloneSprite.HoverTextureName;
@@ -929,12 +929,12 @@ namespace ABakingSuccess
                         centerY = image.Height;
                     }
 
-                    if (this.mouseState.X > X && this.mouseState.X < X + (int)(centerX * Scale) &&
-                        this.mouseState.Y > Y && this.mouseState.Y < Y + (int)(centerY * Scale))
+                    if (mouseState.X > X && mouseState.X < X + (int)(centerX * Scale) &&
+                        mouseState.Y > Y && mouseState.Y < Y + (int)(centerY * Scale))
                     {
                         //pixel perfect picking
-                        int xPos = this.mouseState.X - X;
-                        int yPos = this.mouseState.Y - Y;
+                        int xPos = mouseState.X - X;
+                        int yPos = mouseState.Y - Y;
 
                         xPos = (int)(xPos / Scale);
                         yPos = (int)(yPos / Scale);
@@ -942,6 +942,14 @@ namespace ABakingSuccess
                         //EX) if we are scaling the image up by size x2, that means that we pass the mouse by half the amound (divide by two) as the mouse x2 position would appear to already 
                         //be x2 bigger then the unscaled image. the reverse of this if we were scaling the image down half!!!
                         int position = yPos * centerX + xPos;
+                        if (!PixelPerfect)
+                        {
+                            return true;
+                        }
+                        if (position < 0 || position >= pixelData.Length)
+                        {
+                            return false;
+                        }
                         Color sampledColor = pixelData[position];
                         if (sampledColor.A == 0)
                         {
@@ -969,14 +977,22 @@ namespace ABakingSuccess
                         centerY = image.Height;
                     }
 
-                    if (this.mouseState.X > X && this.mouseState.X < X + centerX &&
-                        this.mouseState.Y > Y && this.mouseState.Y < Y + centerY)
+                    if (mouseState.X > X && mouseState.X < X + centerX &&
+                        mouseState.Y > Y && mouseState.Y < Y + centerY)
                     {
                         //pixel perfect picking
-                        int xPos = this.mouseState.X - X;
-                        int yPos = this.mouseState.Y - Y;
+                        int xPos = mouseState.X - X;
+                        int yPos = mouseState.Y - Y;
 
                         int position = yPos * centerX + xPos;
+                        if (!PixelPerfect)
+                        {
+                            return true;
+                        }
+                        if (position < 0 || position >= pixelData.Length)
+                        {
+                            return false;
+                        }
                         Color sampledColor = pixelData[position];
                         if (sampledColor.A == 0)
                         {
@@ -993,8 +1009,8 @@ namespace ABakingSuccess
             {
                 //if no image or animation, default to hitbox mode
                 //hitboxes don't support rotation currently!
-                if (this.mouseState.X > X + HitBoxOffset.X && this.mouseState.X < X + HitBox.Width &&
-                this.mouseState.Y > Y + HitBoxOffset.Y && this.mouseState.Y < Y + HitBox.Height)
+                if (mouseState.X > X + HitBoxOffset.X && mouseState.X < X + HitBox.Width &&
+                mouseState.Y > Y + HitBoxOffset.Y && mouseState.Y < Y + HitBox.Height)
                 {
                     return true;
                 }
@@ -1257,7 +1273,7 @@ namespace ABakingSuccess
                         {
                             //loop the animation
                             currentFrame = 0;
-                            nextFrame = animationFrames[1];
+                            nextFrame = animationFrames.Count > 1 ? animationFrames[1] : animationFrames[0];
                         }
                         else if (currentFrame == animationFrames.Count - 1)
                         {
@@ -2877,7 +2893,7 @@ namespace ABakingSuccess
                 string testLine;
                 testLine = newString;
                 testLine = testLine + word[i];
-                if (Font.MeasureString(testLine).X >= Width)
+                if (Font.MeasureString(testLine).X >= Width && newString != "")
                 {
                     //test line is too wide: close the current line and retry this character
                     lines.Add(newString);
