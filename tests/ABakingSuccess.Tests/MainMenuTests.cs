@@ -235,6 +235,7 @@ namespace ABakingSuccess.Tests
             h.Click("menuAchievementsButton");
             yield return () => achievements.State == Achievements.AchievementsState.Show;
             Assert.Equal("Achievements", MenuState(h));
+            Assert.True(GameHost.Get<Sprite>(achievements, "bakerIcon").Visible);
             GameHost.MouseTo(180, 290);
             yield return () => GameHost.Get<Sprite>(achievements, "textbox").Text == "Serve 25 customers.";
             GameHost.Get<Sprite>(achievements, "doneButton").Clicked = true;

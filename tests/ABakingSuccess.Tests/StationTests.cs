@@ -95,6 +95,30 @@ namespace ABakingSuccess.Tests
         }
 
         [Fact]
+        public void DoughButtonsPressedWhileOthersAnimateStillQueueNoMoreThanThree()
+        {
+            GameProcess.Run(DoughButtonsPressedTogether);
+        }
+
+        private IEnumerable<Func<bool>> DoughButtonsPressedTogether(GameHost h)
+        {
+            foreach (Func<bool> step in ToLevel(h, 1)) yield return step;
+            DoughMachine machine = Part<DoughMachine>(h, "doughMachine");
+            Queue<DoughMachine.DoughType> queue = GameHost.Get<Queue<DoughMachine.DoughType>>(machine, "doughQueue");
+            yield return Press(h, "breadButton");
+            yield return () => !h.Sprite("breadButton").Animating;
+            yield return Press(h, "bunButton");
+            yield return () => !h.Sprite("bunButton").Animating;
+            yield return h.Frames(1);
+            Assert.Equal(2, queue.Count);
+            yield return Press(h, "breadButton");
+            yield return Press(h, "bunButton");
+            yield return () => !h.Sprite("breadButton").Animating && !h.Sprite("bunButton").Animating;
+            yield return h.Frames(1);
+            Assert.Equal(3, queue.Count);
+        }
+
+        [Fact]
         public void OvenBakesAndCustomersPayByPatience()
         {
             GameProcess.Run(OvenAndServing);
