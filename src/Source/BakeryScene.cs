@@ -29,931 +29,746 @@ namespace ABakingSuccess
 			this.levelPassBanner.Z = 0.3f;
 			this.levelPassBanner.Visible = true;
 			this.levelPassBanner.Image = this.globalVariables.TexLib["level_cleared"];
-			this.levelPassBanner.Position = new Vector2((float)(512 - this.levelPassBanner.Width / 2), (float)(-(float)this.levelPassBanner.Height));
+			this.levelPassBanner.Position = new Vector2(512 - this.levelPassBanner.Width / 2, -this.levelPassBanner.Height);
 			foreach (Sprite sprite in this.elementList)
 			{
-				bool flag = sprite.VariableName == "outsideWaterAnim";
-				if (flag)
+				if (sprite.VariableName == "outsideWaterAnim")
 				{
 					this.outsideWaterAnim = sprite;
 				}
-				bool flag2 = sprite.VariableName == "cuttingBoard";
-				if (flag2)
+				if (sprite.VariableName == "cuttingBoard")
 				{
 					this.cuttingBoard = sprite;
 				}
-				bool flag3 = sprite.VariableName == "bakeryBg";
-				if (flag3)
+				if (sprite.VariableName == "bakeryBg")
 				{
 					this.bakeryBg = sprite;
 				}
-				bool flag4 = sprite.VariableName == "machineContainerAnim";
-				if (flag4)
+				if (sprite.VariableName == "machineContainerAnim")
 				{
 					this.machineContainerAnim = sprite;
 				}
-				bool flag5 = sprite.VariableName == "bakeryRef";
-				if (flag5)
+				if (sprite.VariableName == "bakeryRef")
 				{
 					this.bakeryRef = sprite;
 				}
-				bool flag6 = sprite.VariableName == "cuttingKnife";
-				if (flag6)
+				if (sprite.VariableName == "cuttingKnife")
 				{
 					this.cuttingKnife = sprite;
 				}
-				bool flag7 = sprite.VariableName == "drinkMaster";
-				if (flag7)
+				if (sprite.VariableName == "drinkMaster")
 				{
 					this.drinkMaster = sprite;
 				}
-				bool flag8 = sprite.VariableName == "glazeBrush";
-				if (flag8)
+				if (sprite.VariableName == "glazeBrush")
 				{
 					this.glazeBrush = sprite;
 				}
-				bool flag9 = sprite.VariableName == "ovenGridLow";
-				if (flag9)
+				if (sprite.VariableName == "ovenGridLow")
 				{
 					this.ovenGridLow = sprite;
 				}
-				bool flag10 = sprite.VariableName == "fryingPanBack";
-				if (flag10)
+				if (sprite.VariableName == "fryingPanBack")
 				{
 					this.fryingPanBack = sprite;
 				}
-				bool flag11 = sprite.VariableName == "burnerFlame";
-				if (flag11)
+				if (sprite.VariableName == "burnerFlame")
 				{
 					this.burnerFlame = sprite;
 				}
-				bool flag12 = sprite.VariableName == "fryingPanFront";
-				if (flag12)
+				if (sprite.VariableName == "fryingPanFront")
 				{
 					this.fryingPanFront = sprite;
 				}
-				bool flag13 = sprite.VariableName == "plate2";
-				if (flag13)
+				if (sprite.VariableName == "plate2")
 				{
 					this.plate2 = sprite;
 				}
-				bool flag14 = sprite.VariableName == "plate3";
-				if (flag14)
+				if (sprite.VariableName == "plate3")
 				{
 					this.plate3 = sprite;
 				}
-				bool flag15 = sprite.VariableName == "plate4";
-				if (flag15)
+				if (sprite.VariableName == "plate4")
 				{
 					this.plate4 = sprite;
 				}
-				bool flag16 = sprite.VariableName == "cookingPotBack";
-				if (flag16)
+				if (sprite.VariableName == "cookingPotBack")
 				{
 					this.cookingPotBack = sprite;
 				}
-				bool flag17 = sprite.VariableName == "cookingPotFront";
-				if (flag17)
+				if (sprite.VariableName == "cookingPotFront")
 				{
 					this.cookingPotFront = sprite;
 				}
-				bool flag18 = sprite.VariableName == "burner";
-				if (flag18)
+				if (sprite.VariableName == "burner")
 				{
 					this.burner = sprite;
 				}
-				bool flag19 = sprite.VariableName == "ovenHigh";
-				if (flag19)
+				if (sprite.VariableName == "ovenHigh")
 				{
 					this.ovenHigh = sprite;
 				}
-				bool flag20 = sprite.VariableName == "ovenGridHigh";
-				if (flag20)
+				if (sprite.VariableName == "ovenGridHigh")
 				{
 					this.ovenGridHigh = sprite;
 				}
-				bool flag21 = sprite.VariableName == "ovenBreadHigh";
-				if (flag21)
+				if (sprite.VariableName == "ovenBreadHigh")
 				{
 					this.ovenBreadHigh = sprite;
 				}
-				bool flag22 = sprite.VariableName == "ovenBreadLow";
-				if (flag22)
+				if (sprite.VariableName == "ovenBreadLow")
 				{
 					this.ovenBreadLow = sprite;
 				}
-				bool flag23 = sprite.VariableName == "ovenBunHigh";
-				if (flag23)
+				if (sprite.VariableName == "ovenBunHigh")
 				{
 					this.ovenBunHigh = sprite;
 				}
-				bool flag24 = sprite.VariableName == "ovenBunLow";
-				if (flag24)
+				if (sprite.VariableName == "ovenBunLow")
 				{
 					this.ovenBunLow = sprite;
 				}
-				bool flag25 = sprite.VariableName == "ovenCakeHigh";
-				if (flag25)
+				if (sprite.VariableName == "ovenCakeHigh")
 				{
 					this.ovenCakeHigh = sprite;
 				}
-				bool flag26 = sprite.VariableName == "ovenCakeLow";
-				if (flag26)
+				if (sprite.VariableName == "ovenCakeLow")
 				{
 					this.ovenCakeLow = sprite;
 				}
-				bool flag27 = sprite.VariableName == "ovenCookieHigh";
-				if (flag27)
+				if (sprite.VariableName == "ovenCookieHigh")
 				{
 					this.ovenCookieHigh = sprite;
 				}
-				bool flag28 = sprite.VariableName == "ovenCookieLow";
-				if (flag28)
+				if (sprite.VariableName == "ovenCookieLow")
 				{
 					this.ovenCookieLow = sprite;
 				}
-				bool flag29 = sprite.VariableName == "cuttingBoardBread";
-				if (flag29)
+				if (sprite.VariableName == "cuttingBoardBread")
 				{
 					this.cuttingBoardBread = sprite;
 				}
-				bool flag30 = sprite.VariableName == "cuttingBoardBread2";
-				if (flag30)
+				if (sprite.VariableName == "cuttingBoardBread2")
 				{
 					this.cuttingBoardBread2 = sprite;
 				}
-				bool flag31 = sprite.VariableName == "frenchToastBack";
-				if (flag31)
+				if (sprite.VariableName == "frenchToastBack")
 				{
 					this.frenchToastBack = sprite;
 				}
-				bool flag32 = sprite.VariableName == "batter";
-				if (flag32)
+				if (sprite.VariableName == "batter")
 				{
 					this.batter = sprite;
 				}
-				bool flag33 = sprite.VariableName == "blueGlaze";
-				if (flag33)
+				if (sprite.VariableName == "blueGlaze")
 				{
 					this.blueGlaze = sprite;
 				}
-				bool flag34 = sprite.VariableName == "butter";
-				if (flag34)
+				if (sprite.VariableName == "butter")
 				{
 					this.butter = sprite;
 				}
-				bool flag35 = sprite.VariableName == "chocolateGanache";
-				if (flag35)
+				if (sprite.VariableName == "chocolateGanache")
 				{
 					this.chocolateGanache = sprite;
 				}
-				bool flag36 = sprite.VariableName == "chocoSprinkle";
-				if (flag36)
+				if (sprite.VariableName == "chocoSprinkle")
 				{
 					this.chocoSprinkle = sprite;
 				}
-				bool flag37 = sprite.VariableName == "cinnamon";
-				if (flag37)
+				if (sprite.VariableName == "cinnamon")
 				{
 					this.cinnamon = sprite;
 				}
-				bool flag38 = sprite.VariableName == "creamGlaze";
-				if (flag38)
+				if (sprite.VariableName == "creamGlaze")
 				{
 					this.creamGlaze = sprite;
 				}
-				bool flag39 = sprite.VariableName == "jam";
-				if (flag39)
+				if (sprite.VariableName == "jam")
 				{
 					this.jam = sprite;
 				}
-				bool flag40 = sprite.VariableName == "lemonCurd";
-				if (flag40)
+				if (sprite.VariableName == "lemonCurd")
 				{
 					this.lemonCurd = sprite;
 				}
-				bool flag41 = sprite.VariableName == "mapleSyrup";
-				if (flag41)
+				if (sprite.VariableName == "mapleSyrup")
 				{
 					this.mapleSyrup = sprite;
 				}
-				bool flag42 = sprite.VariableName == "pinkGlaze";
-				if (flag42)
+				if (sprite.VariableName == "pinkGlaze")
 				{
 					this.pinkGlaze = sprite;
 				}
-				bool flag43 = sprite.VariableName == "rainbowSprinkle";
-				if (flag43)
+				if (sprite.VariableName == "rainbowSprinkle")
 				{
 					this.rainbowSprinkle = sprite;
 				}
-				bool flag44 = sprite.VariableName == "strawberries";
-				if (flag44)
+				if (sprite.VariableName == "strawberries")
 				{
 					this.strawberries = sprite;
 				}
-				bool flag45 = sprite.VariableName == "sugar";
-				if (flag45)
+				if (sprite.VariableName == "sugar")
 				{
 					this.sugar = sprite;
 				}
-				bool flag46 = sprite.VariableName == "whippedCream";
-				if (flag46)
+				if (sprite.VariableName == "whippedCream")
 				{
 					this.whippedCream = sprite;
 				}
-				bool flag47 = sprite.VariableName == "cookiePlate";
-				if (flag47)
+				if (sprite.VariableName == "cookiePlate")
 				{
 					this.cookiePlate = sprite;
 				}
-				bool flag48 = sprite.VariableName == "cookies";
-				if (flag48)
+				if (sprite.VariableName == "cookies")
 				{
 					this.cookies = sprite;
 				}
-				bool flag49 = sprite.VariableName == "outsideBg";
-				if (flag49)
+				if (sprite.VariableName == "outsideBg")
 				{
 					this.outsideBg = sprite;
 				}
-				bool flag50 = sprite.VariableName == "outsideSky";
-				if (flag50)
+				if (sprite.VariableName == "outsideSky")
 				{
 					this.outsideSky = sprite;
 				}
-				bool flag51 = sprite.VariableName == "breadInBatterAnim";
-				if (flag51)
+				if (sprite.VariableName == "breadInBatterAnim")
 				{
 					this.breadInBatterAnim = sprite;
 				}
-				bool flag52 = sprite.VariableName == "butterMeltAnim";
-				if (flag52)
+				if (sprite.VariableName == "butterMeltAnim")
 				{
 					this.butterMeltAnim = sprite;
 				}
-				bool flag53 = sprite.VariableName == "coneFryFrontAnim";
-				if (flag53)
+				if (sprite.VariableName == "coneFryFrontAnim")
 				{
 					this.coneFryFrontAnim = sprite;
 				}
-				bool flag54 = sprite.VariableName == "coneFryBackAnim";
-				if (flag54)
+				if (sprite.VariableName == "coneFryBackAnim")
 				{
 					this.coneFryBackAnim = sprite;
 				}
-				bool flag55 = sprite.VariableName == "conveyorAnim";
-				if (flag55)
+				if (sprite.VariableName == "conveyorAnim")
 				{
 					this.conveyorAnim = sprite;
 				}
-				bool flag56 = sprite.VariableName == "donutFryFront";
-				if (flag56)
+				if (sprite.VariableName == "donutFryFront")
 				{
 					this.donutFryFront = sprite;
 				}
-				bool flag57 = sprite.VariableName == "donutFryBack";
-				if (flag57)
+				if (sprite.VariableName == "donutFryBack")
 				{
 					this.donutFryBack = sprite;
 				}
-				bool flag58 = sprite.VariableName == "flourPoofAnim";
-				if (flag58)
+				if (sprite.VariableName == "flourPoofAnim")
 				{
 					this.flourPoofAnim = sprite;
 				}
-				bool flag59 = sprite.VariableName == "doughMixAnim";
-				if (flag59)
+				if (sprite.VariableName == "doughMixAnim")
 				{
 					this.doughMixAnim = sprite;
 				}
-				bool flag60 = sprite.VariableName == "doughSpurtAnim";
-				if (flag60)
+				if (sprite.VariableName == "doughSpurtAnim")
 				{
 					this.doughSpurtAnim = sprite;
 				}
-				bool flag61 = sprite.VariableName == "cocoaAnim";
-				if (flag61)
+				if (sprite.VariableName == "cocoaAnim")
 				{
 					this.cocoaAnim = sprite;
 				}
-				bool flag62 = sprite.VariableName == "coffeeAnim";
-				if (flag62)
+				if (sprite.VariableName == "coffeeAnim")
 				{
 					this.coffeeAnim = sprite;
 				}
-				bool flag63 = sprite.VariableName == "teaAnim";
-				if (flag63)
+				if (sprite.VariableName == "teaAnim")
 				{
 					this.teaAnim = sprite;
 				}
-				bool flag64 = sprite.VariableName == "cuttingBreadAnim";
-				if (flag64)
+				if (sprite.VariableName == "cuttingBreadAnim")
 				{
 					this.cuttingBreadAnim = sprite;
 				}
-				bool flag65 = sprite.VariableName == "breadButton";
-				if (flag65)
+				if (sprite.VariableName == "breadButton")
 				{
 					this.breadButton = sprite;
 				}
-				bool flag66 = sprite.VariableName == "bunButton";
-				if (flag66)
+				if (sprite.VariableName == "bunButton")
 				{
 					this.bunButton = sprite;
 				}
-				bool flag67 = sprite.VariableName == "cakeButton";
-				if (flag67)
+				if (sprite.VariableName == "cakeButton")
 				{
 					this.cakeButton = sprite;
 				}
-				bool flag68 = sprite.VariableName == "coneButton";
-				if (flag68)
+				if (sprite.VariableName == "coneButton")
 				{
 					this.coneButton = sprite;
 				}
-				bool flag69 = sprite.VariableName == "cookieButton";
-				if (flag69)
+				if (sprite.VariableName == "cookieButton")
 				{
 					this.cookieButton = sprite;
 				}
-				bool flag70 = sprite.VariableName == "donutButton";
-				if (flag70)
+				if (sprite.VariableName == "donutButton")
 				{
 					this.donutButton = sprite;
 				}
-				bool flag71 = sprite.VariableName == "pancakeButton";
-				if (flag71)
+				if (sprite.VariableName == "pancakeButton")
 				{
 					this.pancakeButton = sprite;
 				}
-				bool flag72 = sprite.VariableName == "ovenDoorLow";
-				if (flag72)
+				if (sprite.VariableName == "ovenDoorLow")
 				{
 					this.ovenDoorLow = sprite;
 				}
-				bool flag73 = sprite.VariableName == "ovenDoorHigh";
-				if (flag73)
+				if (sprite.VariableName == "ovenDoorHigh")
 				{
 					this.ovenDoorHigh = sprite;
 				}
-				bool flag74 = sprite.VariableName == "pancakeFryFront";
-				if (flag74)
+				if (sprite.VariableName == "pancakeFryFront")
 				{
 					this.pancakeFryFront = sprite;
 				}
-				bool flag75 = sprite.VariableName == "pancakeFryBack";
-				if (flag75)
+				if (sprite.VariableName == "pancakeFryBack")
 				{
 					this.pancakeFryBack = sprite;
 				}
-				bool flag76 = sprite.VariableName == "trashAnim";
-				if (flag76)
+				if (sprite.VariableName == "trashAnim")
 				{
 					this.trashAnim = sprite;
 				}
-				bool flag77 = sprite.VariableName == "dough1";
-				if (flag77)
+				if (sprite.VariableName == "dough1")
 				{
 					this.dough1 = sprite;
 				}
-				bool flag78 = sprite.VariableName == "dough2";
-				if (flag78)
+				if (sprite.VariableName == "dough2")
 				{
 					this.dough2 = sprite;
 				}
-				bool flag79 = sprite.VariableName == "dough3";
-				if (flag79)
+				if (sprite.VariableName == "dough3")
 				{
 					this.dough3 = sprite;
 				}
-				bool flag80 = sprite.VariableName == "dough4";
-				if (flag80)
+				if (sprite.VariableName == "dough4")
 				{
 					this.dough4 = sprite;
 				}
-				bool flag81 = sprite.VariableName == "dough5";
-				if (flag81)
+				if (sprite.VariableName == "dough5")
 				{
 					this.dough5 = sprite;
 				}
-				bool flag82 = sprite.VariableName == "ovenHotspotHigh";
-				if (flag82)
+				if (sprite.VariableName == "ovenHotspotHigh")
 				{
 					this.ovenHotspotHigh = sprite;
 				}
-				bool flag83 = sprite.VariableName == "ovenHotspotLow";
-				if (flag83)
+				if (sprite.VariableName == "ovenHotspotLow")
 				{
 					this.ovenHotspotLow = sprite;
 				}
-				bool flag84 = sprite.VariableName == "customer1";
-				if (flag84)
+				if (sprite.VariableName == "customer1")
 				{
 					this.customer1 = sprite;
 				}
-				bool flag85 = sprite.VariableName == "customer1bubble";
-				if (flag85)
+				if (sprite.VariableName == "customer1bubble")
 				{
 					this.customer1bubble = sprite;
 				}
-				bool flag86 = sprite.VariableName == "customer1meterBg";
-				if (flag86)
+				if (sprite.VariableName == "customer1meterBg")
 				{
 					this.customer1meterBg = sprite;
 				}
-				bool flag87 = sprite.VariableName == "customer1meter";
-				if (flag87)
+				if (sprite.VariableName == "customer1meter")
 				{
 					this.customer1meter = sprite;
 				}
-				bool flag88 = sprite.VariableName == "customer2";
-				if (flag88)
+				if (sprite.VariableName == "customer2")
 				{
 					this.customer2 = sprite;
 				}
-				bool flag89 = sprite.VariableName == "customer2bubble";
-				if (flag89)
+				if (sprite.VariableName == "customer2bubble")
 				{
 					this.customer2bubble = sprite;
 				}
-				bool flag90 = sprite.VariableName == "customer2meterBg";
-				if (flag90)
+				if (sprite.VariableName == "customer2meterBg")
 				{
 					this.customer2meterBg = sprite;
 				}
-				bool flag91 = sprite.VariableName == "customer2meter";
-				if (flag91)
+				if (sprite.VariableName == "customer2meter")
 				{
 					this.customer2meter = sprite;
 				}
-				bool flag92 = sprite.VariableName == "customer3";
-				if (flag92)
+				if (sprite.VariableName == "customer3")
 				{
 					this.customer3 = sprite;
 				}
-				bool flag93 = sprite.VariableName == "customer3bubble";
-				if (flag93)
+				if (sprite.VariableName == "customer3bubble")
 				{
 					this.customer3bubble = sprite;
 				}
-				bool flag94 = sprite.VariableName == "customer3meterBg";
-				if (flag94)
+				if (sprite.VariableName == "customer3meterBg")
 				{
 					this.customer3meterBg = sprite;
 				}
-				bool flag95 = sprite.VariableName == "customer3meter";
-				if (flag95)
+				if (sprite.VariableName == "customer3meter")
 				{
 					this.customer3meter = sprite;
 				}
-				bool flag96 = sprite.VariableName == "plate1Hotspot";
-				if (flag96)
+				if (sprite.VariableName == "plate1Hotspot")
 				{
 					this.plate1Hotspot = sprite;
 				}
-				bool flag97 = sprite.VariableName == "plate1anim";
-				if (flag97)
+				if (sprite.VariableName == "plate1anim")
 				{
 					this.plate1anim = sprite;
 				}
-				bool flag98 = sprite.VariableName == "plate2Hotspot";
-				if (flag98)
+				if (sprite.VariableName == "plate2Hotspot")
 				{
 					this.plate2Hotspot = sprite;
 				}
-				bool flag99 = sprite.VariableName == "plate2anim";
-				if (flag99)
+				if (sprite.VariableName == "plate2anim")
 				{
 					this.plate2anim = sprite;
 				}
-				bool flag100 = sprite.VariableName == "plate3Hotspot";
-				if (flag100)
+				if (sprite.VariableName == "plate3Hotspot")
 				{
 					this.plate3Hotspot = sprite;
 				}
-				bool flag101 = sprite.VariableName == "plate3anim";
-				if (flag101)
+				if (sprite.VariableName == "plate3anim")
 				{
 					this.plate3anim = sprite;
 				}
-				bool flag102 = sprite.VariableName == "plate4Hotspot";
-				if (flag102)
+				if (sprite.VariableName == "plate4Hotspot")
 				{
 					this.plate4Hotspot = sprite;
 				}
-				bool flag103 = sprite.VariableName == "plate4anim";
-				if (flag103)
+				if (sprite.VariableName == "plate4anim")
 				{
 					this.plate4anim = sprite;
 				}
-				bool flag104 = sprite.VariableName == "frenchToastFront";
-				if (flag104)
+				if (sprite.VariableName == "frenchToastFront")
 				{
 					this.frenchToastFront = sprite;
 				}
-				bool flag105 = sprite.VariableName == "rawFrenchToastFront";
-				if (flag105)
+				if (sprite.VariableName == "rawFrenchToastFront")
 				{
 					this.rawFrenchToastFront = sprite;
 				}
-				bool flag106 = sprite.VariableName == "rawFrenchToastBack";
-				if (flag106)
+				if (sprite.VariableName == "rawFrenchToastBack")
 				{
 					this.rawFrenchToastBack = sprite;
 				}
-				bool flag107 = sprite.VariableName == "butterMeltAnim2";
-				if (flag107)
+				if (sprite.VariableName == "butterMeltAnim2")
 				{
 					this.butterMeltAnim2 = sprite;
 				}
-				bool flag108 = sprite.VariableName == "plate1HotspotAdd";
-				if (flag108)
+				if (sprite.VariableName == "plate1HotspotAdd")
 				{
 					this.plate1HotspotAdd = sprite;
 				}
-				bool flag109 = sprite.VariableName == "plate2HotspotAdd";
-				if (flag109)
+				if (sprite.VariableName == "plate2HotspotAdd")
 				{
 					this.plate2HotspotAdd = sprite;
 				}
-				bool flag110 = sprite.VariableName == "plate4HotspotAdd";
-				if (flag110)
+				if (sprite.VariableName == "plate4HotspotAdd")
 				{
 					this.plate4HotspotAdd = sprite;
 				}
-				bool flag111 = sprite.VariableName == "plate3HotspotAdd";
-				if (flag111)
+				if (sprite.VariableName == "plate3HotspotAdd")
 				{
 					this.plate3HotspotAdd = sprite;
 				}
-				bool flag112 = sprite.VariableName == "uiPlatform";
-				if (flag112)
+				if (sprite.VariableName == "uiPlatform")
 				{
 					this.uiPlatform = sprite;
 				}
-				bool flag113 = sprite.VariableName == "uiClock";
-				if (flag113)
+				if (sprite.VariableName == "uiClock")
 				{
 					this.uiClock = sprite;
 				}
-				bool flag114 = sprite.VariableName == "uiClockHand";
-				if (flag114)
+				if (sprite.VariableName == "uiClockHand")
 				{
 					this.uiClockHand = sprite;
 				}
-				bool flag115 = sprite.VariableName == "uiStartButton";
-				if (flag115)
+				if (sprite.VariableName == "uiStartButton")
 				{
 					this.uiStartButton = sprite;
 				}
-				bool flag116 = sprite.VariableName == "uiStartWindow";
-				if (flag116)
+				if (sprite.VariableName == "uiStartWindow")
 				{
 					this.uiStartWindow = sprite;
 				}
-				bool flag117 = sprite.VariableName == "uiStartWindowLevelLabel";
-				if (flag117)
+				if (sprite.VariableName == "uiStartWindowLevelLabel")
 				{
 					this.uiStartWindowLevelLabel = sprite;
 				}
-				bool flag118 = sprite.VariableName == "uiStartWindowLevelDescription";
-				if (flag118)
+				if (sprite.VariableName == "uiStartWindowLevelDescription")
 				{
 					this.uiStartWindowLevelDescription = sprite;
 				}
-				bool flag119 = sprite.VariableName == "uiStartWindowSalesGoalText";
-				if (flag119)
+				if (sprite.VariableName == "uiStartWindowSalesGoalText")
 				{
 					this.uiStartWindowSalesGoalText = sprite;
 				}
-				bool flag120 = sprite.VariableName == "uiStartWindowSalesGoalLabel";
-				if (flag120)
+				if (sprite.VariableName == "uiStartWindowSalesGoalLabel")
 				{
 					this.uiStartWindowSalesGoalLabel = sprite;
 				}
-				bool flag121 = sprite.VariableName == "uiStartWindowPerfectGoalText";
-				if (flag121)
+				if (sprite.VariableName == "uiStartWindowPerfectGoalText")
 				{
 					this.uiStartWindowPerfectGoalText = sprite;
 				}
-				bool flag122 = sprite.VariableName == "uiStartWindowPerfectGoalLabel";
-				if (flag122)
+				if (sprite.VariableName == "uiStartWindowPerfectGoalLabel")
 				{
 					this.uiStartWindowPerfectGoalLabel = sprite;
 				}
-				bool flag123 = sprite.VariableName == "uiStartWindowDaytimeText";
-				if (flag123)
+				if (sprite.VariableName == "uiStartWindowDaytimeText")
 				{
 					this.uiStartWindowDaytimeText = sprite;
 				}
-				bool flag124 = sprite.VariableName == "uiStartWindowDaytimeLabel";
-				if (flag124)
+				if (sprite.VariableName == "uiStartWindowDaytimeLabel")
 				{
 					this.uiStartWindowDaytimeLabel = sprite;
 				}
-				bool flag125 = sprite.VariableName == "uiFay";
-				if (flag125)
+				if (sprite.VariableName == "uiFay")
 				{
 					this.uiFay = sprite;
 				}
-				bool flag126 = sprite.VariableName == "uiCashText";
-				if (flag126)
+				if (sprite.VariableName == "uiCashText")
 				{
 					this.uiCashText = sprite;
 				}
-				bool flag127 = sprite.VariableName == "uiPaper";
-				if (flag127)
+				if (sprite.VariableName == "uiPaper")
 				{
 					this.uiPaper = sprite;
 				}
-				bool flag128 = sprite.VariableName == "uiCashLabel";
-				if (flag128)
+				if (sprite.VariableName == "uiCashLabel")
 				{
 					this.uiCashLabel = sprite;
 				}
-				bool flag129 = sprite.VariableName == "uiSalesGoalText";
-				if (flag129)
+				if (sprite.VariableName == "uiSalesGoalText")
 				{
 					this.uiSalesGoalText = sprite;
 				}
-				bool flag130 = sprite.VariableName == "uiSalesGoalLabel";
-				if (flag130)
+				if (sprite.VariableName == "uiSalesGoalLabel")
 				{
 					this.uiSalesGoalLabel = sprite;
 				}
-				bool flag131 = sprite.VariableName == "uiPerfectGoalText";
-				if (flag131)
+				if (sprite.VariableName == "uiPerfectGoalText")
 				{
 					this.uiPerfectGoalText = sprite;
 				}
-				bool flag132 = sprite.VariableName == "uiPerfectGoalLabel";
-				if (flag132)
+				if (sprite.VariableName == "uiPerfectGoalLabel")
 				{
 					this.uiPerfectGoalLabel = sprite;
 				}
-				bool flag133 = sprite.VariableName == "shopMerchant";
-				if (flag133)
+				if (sprite.VariableName == "shopMerchant")
 				{
 					this.shopMerchant = sprite;
 				}
-				bool flag134 = sprite.VariableName == "shopBubble";
-				if (flag134)
+				if (sprite.VariableName == "shopBubble")
 				{
 					this.shopBubble = sprite;
 				}
-				bool flag135 = sprite.VariableName == "shopBubbleTextBox";
-				if (flag135)
+				if (sprite.VariableName == "shopBubbleTextBox")
 				{
 					this.shopBubbleTextBox = sprite;
 				}
-				bool flag136 = sprite.VariableName == "shopItemSlot1";
-				if (flag136)
+				if (sprite.VariableName == "shopItemSlot1")
 				{
 					this.shopItemSlot1 = sprite;
 				}
-				bool flag137 = sprite.VariableName == "shopItemSlot2";
-				if (flag137)
+				if (sprite.VariableName == "shopItemSlot2")
 				{
 					this.shopItemSlot2 = sprite;
 				}
-				bool flag138 = sprite.VariableName == "shopItemSlot3";
-				if (flag138)
+				if (sprite.VariableName == "shopItemSlot3")
 				{
 					this.shopItemSlot3 = sprite;
 				}
-				bool flag139 = sprite.VariableName == "shopItemSlot4";
-				if (flag139)
+				if (sprite.VariableName == "shopItemSlot4")
 				{
 					this.shopItemSlot4 = sprite;
 				}
-				bool flag140 = sprite.VariableName == "shopItemSelectedBorder";
-				if (flag140)
+				if (sprite.VariableName == "shopItemSelectedBorder")
 				{
 					this.shopItemSelectedBorder = sprite;
 				}
-				bool flag141 = sprite.VariableName == "shopItemCancelButton";
-				if (flag141)
+				if (sprite.VariableName == "shopItemCancelButton")
 				{
 					this.shopItemCancelButton = sprite;
 				}
-				bool flag142 = sprite.VariableName == "shopItemOkButton";
-				if (flag142)
+				if (sprite.VariableName == "shopItemOkButton")
 				{
 					this.shopItemOkButton = sprite;
 				}
-				bool flag143 = sprite.VariableName == "shopItemSelectedArrow";
-				if (flag143)
+				if (sprite.VariableName == "shopItemSelectedArrow")
 				{
 					this.shopItemSelectedArrow = sprite;
 				}
-				bool flag144 = sprite.VariableName == "shopItem1";
-				if (flag144)
+				if (sprite.VariableName == "shopItem1")
 				{
 					this.shopItem1 = sprite;
 				}
-				bool flag145 = sprite.VariableName == "shopUtensils";
-				if (flag145)
+				if (sprite.VariableName == "shopUtensils")
 				{
 					this.shopUtensils = sprite;
 				}
-				bool flag146 = sprite.VariableName == "shopOvenMitt";
-				if (flag146)
+				if (sprite.VariableName == "shopOvenMitt")
 				{
 					this.shopOvenMitt = sprite;
 				}
-				bool flag147 = sprite.VariableName == "shopSign";
-				if (flag147)
+				if (sprite.VariableName == "shopSign")
 				{
 					this.shopSign = sprite;
 				}
-				bool flag148 = sprite.VariableName == "shopCurtains";
-				if (flag148)
+				if (sprite.VariableName == "shopCurtains")
 				{
 					this.shopCurtains = sprite;
 				}
-				bool flag149 = sprite.VariableName == "shopItem2";
-				if (flag149)
+				if (sprite.VariableName == "shopItem2")
 				{
 					this.shopItem2 = sprite;
 				}
-				bool flag150 = sprite.VariableName == "shopItem3";
-				if (flag150)
+				if (sprite.VariableName == "shopItem3")
 				{
 					this.shopItem3 = sprite;
 				}
-				bool flag151 = sprite.VariableName == "shopItem4";
-				if (flag151)
+				if (sprite.VariableName == "shopItem4")
 				{
 					this.shopItem4 = sprite;
 				}
-				bool flag152 = sprite.VariableName == "trashHotspot";
-				if (flag152)
+				if (sprite.VariableName == "trashHotspot")
 				{
 					this.trashHotspot = sprite;
 				}
-				bool flag153 = sprite.VariableName == "coffeeHotspot";
-				if (flag153)
+				if (sprite.VariableName == "coffeeHotspot")
 				{
 					this.coffeeHotspot = sprite;
 				}
-				bool flag154 = sprite.VariableName == "cocoaHotspot";
-				if (flag154)
+				if (sprite.VariableName == "cocoaHotspot")
 				{
 					this.cocoaHotspot = sprite;
 				}
-				bool flag155 = sprite.VariableName == "teaHotspot";
-				if (flag155)
+				if (sprite.VariableName == "teaHotspot")
 				{
 					this.teaHotspot = sprite;
 				}
-				bool flag156 = sprite.VariableName == "shopBought1";
-				if (flag156)
+				if (sprite.VariableName == "shopBought1")
 				{
 					this.shopBought1 = sprite;
 				}
-				bool flag157 = sprite.VariableName == "shopBought2";
-				if (flag157)
+				if (sprite.VariableName == "shopBought2")
 				{
 					this.shopBought2 = sprite;
 				}
-				bool flag158 = sprite.VariableName == "shopBought3";
-				if (flag158)
+				if (sprite.VariableName == "shopBought3")
 				{
 					this.shopBought3 = sprite;
 				}
-				bool flag159 = sprite.VariableName == "shopBought4";
-				if (flag159)
+				if (sprite.VariableName == "shopBought4")
 				{
 					this.shopBought4 = sprite;
 				}
-				bool flag160 = sprite.VariableName == "customer1Hotspot";
-				if (flag160)
+				if (sprite.VariableName == "customer1Hotspot")
 				{
 					this.customer1Hotspot = sprite;
 				}
-				bool flag161 = sprite.VariableName == "customer2Hotspot";
-				if (flag161)
+				if (sprite.VariableName == "customer2Hotspot")
 				{
 					this.customer2Hotspot = sprite;
 				}
-				bool flag162 = sprite.VariableName == "customer3Hotspot";
-				if (flag162)
+				if (sprite.VariableName == "customer3Hotspot")
 				{
 					this.customer3Hotspot = sprite;
 				}
-				bool flag163 = sprite.VariableName == "uiFayFace";
-				if (flag163)
+				if (sprite.VariableName == "uiFayFace")
 				{
 					this.uiFayFace = sprite;
 				}
-				bool flag164 = sprite.VariableName == "uiFayEyes";
-				if (flag164)
+				if (sprite.VariableName == "uiFayEyes")
 				{
 					this.uiFayEyes = sprite;
 				}
-				bool flag165 = sprite.VariableName == "optionsFadeBg";
-				if (flag165)
+				if (sprite.VariableName == "optionsFadeBg")
 				{
 					this.optionsFadeBg = sprite;
 				}
-				bool flag166 = sprite.VariableName == "optionsRestartLevelButton";
-				if (flag166)
+				if (sprite.VariableName == "optionsRestartLevelButton")
 				{
 					this.optionsRestartLevelButton = sprite;
 				}
-				bool flag167 = sprite.VariableName == "optionsMainMenuButton";
-				if (flag167)
+				if (sprite.VariableName == "optionsMainMenuButton")
 				{
 					this.optionsMainMenuButton = sprite;
 				}
-				bool flag168 = sprite.VariableName == "optionsBg";
-				if (flag168)
+				if (sprite.VariableName == "optionsBg")
 				{
 					this.optionsBg = sprite;
 				}
-				bool flag169 = sprite.VariableName == "optionsMusicSlider";
-				if (flag169)
+				if (sprite.VariableName == "optionsMusicSlider")
 				{
 					this.optionsMusicSlider = sprite;
 				}
-				bool flag170 = sprite.VariableName == "optionsSFXSlider";
-				if (flag170)
+				if (sprite.VariableName == "optionsSFXSlider")
 				{
 					this.optionsSFXSlider = sprite;
 				}
-				bool flag171 = sprite.VariableName == "optionsFullscreenButton";
-				if (flag171)
+				if (sprite.VariableName == "optionsFullscreenButton")
 				{
 					this.optionsFullscreenButton = sprite;
 				}
-				bool flag172 = sprite.VariableName == "optionsFullscreenTick";
-				if (flag172)
+				if (sprite.VariableName == "optionsFullscreenTick")
 				{
 					this.optionsFullscreenTick = sprite;
 				}
-				bool flag173 = sprite.VariableName == "optionsHelpButton";
-				if (flag173)
+				if (sprite.VariableName == "optionsHelpButton")
 				{
 					this.optionsHelpButton = sprite;
 				}
-				bool flag174 = sprite.VariableName == "optionsOkButton";
-				if (flag174)
+				if (sprite.VariableName == "optionsOkButton")
 				{
 					this.optionsOkButton = sprite;
 				}
-				bool flag175 = sprite.VariableName == "optionsMusicSliderBox";
-				if (flag175)
+				if (sprite.VariableName == "optionsMusicSliderBox")
 				{
 					this.optionsMusicSliderBox = sprite;
 				}
-				bool flag176 = sprite.VariableName == "optionsSFXSliderBox";
-				if (flag176)
+				if (sprite.VariableName == "optionsSFXSliderBox")
 				{
 					this.optionsSFXSliderBox = sprite;
 				}
-				bool flag177 = sprite.VariableName == "uiPlatformMenuButton";
-				if (flag177)
+				if (sprite.VariableName == "uiPlatformMenuButton")
 				{
 					this.uiPlatformMenuButton = sprite;
 				}
-				bool flag178 = sprite.VariableName == "cookiesHotspot";
-				if (flag178)
+				if (sprite.VariableName == "cookiesHotspot")
 				{
 					this.cookiesHotspot = sprite;
 				}
-				bool flag179 = sprite.VariableName == "uiTimeBoost";
-				if (flag179)
+				if (sprite.VariableName == "uiTimeBoost")
 				{
 					this.uiTimeBoost = sprite;
 				}
-				bool flag180 = sprite.VariableName == "uiTimeBoostHighlight";
-				if (flag180)
+				if (sprite.VariableName == "uiTimeBoostHighlight")
 				{
 					this.uiTimeBoostHighlight = sprite;
 				}
-				bool flag181 = sprite.VariableName == "orderSymbol1";
-				if (flag181)
+				if (sprite.VariableName == "orderSymbol1")
 				{
 					this.orderSymbol1 = sprite;
 				}
-				bool flag182 = sprite.VariableName == "orderSymbol2";
-				if (flag182)
+				if (sprite.VariableName == "orderSymbol2")
 				{
 					this.orderSymbol2 = sprite;
 				}
-				bool flag183 = sprite.VariableName == "orderSymbol3";
-				if (flag183)
+				if (sprite.VariableName == "orderSymbol3")
 				{
 					this.orderSymbol3 = sprite;
 				}
-				bool flag184 = sprite.VariableName == "uiTimeHurry";
-				if (flag184)
+				if (sprite.VariableName == "uiTimeHurry")
 				{
 					this.uiTimeHurry = sprite;
 				}
-				bool flag185 = sprite.VariableName == "uiTimeHurryHighlight";
-				if (flag185)
+				if (sprite.VariableName == "uiTimeHurryHighlight")
 				{
 					this.uiTimeHurryHighlight = sprite;
 				}
@@ -962,8 +777,7 @@ namespace ABakingSuccess
 
 		private void onRightClick()
 		{
-			bool flag = this.q != null;
-			if (flag)
+			if (this.q != null)
 			{
 				this.q(this, EventArgs.Empty);
 			}
