@@ -2228,17 +2228,17 @@ namespace ABakingSuccess
                                 spr.Selected = false;
                             }
 
-                            Sprite thingie = new Sprite(globalVariables);
-                            thingie.VariableName = globalVariables.mouseCursor.Name;
-                            thingie.Position = new Vector2(currentMouseState.X, currentMouseState.Y);
-                            thingie.DebugMode = true;
-                            thingie.Selected = true;
-                            thingie.debugState = Sprite.DebugState.storageMode;
-                            thingie.Z = 0.5f;
+                            Sprite storageItem = new Sprite(globalVariables);
+                            storageItem.VariableName = globalVariables.mouseCursor.Name;
+                            storageItem.Position = new Vector2(currentMouseState.X, currentMouseState.Y);
+                            storageItem.DebugMode = true;
+                            storageItem.Selected = true;
+                            storageItem.debugState = Sprite.DebugState.storageMode;
+                            storageItem.Z = 0.5f;
 
-                            thingie.Image = globalVariables.TexLib.GetTexture(globalVariables.mouseCursor.Name);
+                            storageItem.Image = globalVariables.TexLib.GetTexture(globalVariables.mouseCursor.Name);
 
-                            currentStorageLevel.StorageItems.Add(thingie);
+                            currentStorageLevel.StorageItems.Add(storageItem);
                             storage_saveIndicator.Text = "*";
                         }
 

@@ -206,24 +206,24 @@ namespace ABakingSuccess
         /// </summary>
         private void showEndWindow()
         {
-            int killeredBanner = 0;
+            int grade = 0;
             if (Score >= CurrentLevel.ExpertScoreLimit)
             {
                 globalVariables.FadeOutMusic(1000);
-                killeredBanner = 2;
+                grade = 2;
             }
             else if(Score >= CurrentLevel.OkScoreLimit)
             {
                 globalVariables.FadeOutMusic(1000);
-                killeredBanner = 1;
+                grade = 1;
             }
             else
             {
                 globalVariables.FadeOutMusic(1000);
-                killeredBanner = 0;
+                grade = 0;
             }
 
-            endLevelScreen.Show(killeredBanner, Score, MaximumScore, CustomersServed, TotalCustomers);
+            endLevelScreen.Show(grade, Score, MaximumScore, CustomersServed, TotalCustomers);
 
             uiFay.FadeIn(300);
         }
