@@ -46,7 +46,7 @@ namespace ABakingSuccess
             if (cursorLibrary.TryGetValue(cursorName, out image) && image != null)
             {
                 currentCursor = cursorName;
-                currentCursorImage = cursorLibrary[cursorName];
+                currentCursorImage = image;
                 Name = cursorName;
             }
         }
